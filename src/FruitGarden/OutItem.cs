@@ -1,0 +1,9 @@
+namespace FruitGarden
+{
+    /// <summary>
+    /// Base of items that sit on the board edges (Bar).
+    /// </summary>
+    public class OutItem : Item
+    {
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One shop entry: price and coins from IAPManager.PurchaseDatas; its button buys it. A buy-once
+/// entry hides once bought.
+/// </summary>
+public class PurchaseItem : MonoBehaviour
+{
+    const string BUY_ONLY_ONCE = "/BUY_ONLY_ONCE/";
+
+    static List<PurchaseItem> shown = new List<PurchaseItem>();
+
+    [SerializeField]
+    string skuid;
+
+    PurchaseData data;
+
+    void Awake()
+    {
+        data = IAPManager.PurchaseDatas[skuid];
+        transform.Find("price").GetComponent<Text>().text = "$" + data.price;
+        transform.Find("coins").GetComponent<Text>().text = data.coins.ToString();
+        transform.Find("Button").GetComponent<Button>().onClick.AddListener(OnBuyClick);
+        shown.Add(this);
+        Refresh();
+    }
+
+    void OnDestroy()
+    {
+        shown.Remove(this);
+    }
+
+    void Refresh()
+    {
+        if (data.buyOnlyOnce && PlayerPrefs.GetInt(BUY_ONLY_ONCE + data.skukey, 0) != 0)
+            gameObject.SetActive(false);
+    }
+
+    void OnBuyClick()
+    {
+        GlobalDelegate.OnButtonClick();
+        AppFacade.Instance.GetManager<IAPManager>("IAPManager").Purchase(skuid);
+    }
+
+    public static void SetBuyOnlyOnceFlag(string key)
+    {
+        PlayerPrefs.SetInt(BUY_ONLY_ONCE + key, 1);
+        foreach (PurchaseItem item in shown)
+            item.Refresh();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// The rank page's scroll rect.
+/// </summary>
+public class RefreshableScrollRect : ScrollRect
+{
+}
