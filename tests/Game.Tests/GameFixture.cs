@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -28,6 +31,22 @@ public class GameFixture
         GameObject go = GameObject.Find(path);
         Assert.True(go != null, "not found: " + path);
         return go;
+    }
+
+    /// <summary>
+    /// Back to the main page alone, as after a start, with today's login reward taken so that it
+    /// does not open.
+    /// </summary>
+    public static void Home()
+    {
+        InitScript.SetContinueLoginRewardGot(DateTime.Now, true);
+        foreach (TTUIPage page in TTUIPage.allPages.Values.ToList())
+        {
+            if (!(page is GameMainPage) && page.isActive()) page.Hide();
+        }
+        Player.Run(0.5f);
+        TTUIPage.ShowPage<GameMainPage>();
+        Player.Run(0.1f);
     }
 
     /// <summary>
