@@ -50,10 +50,10 @@ static class Program
                     foreach (string root in roots)
                     {
                         GameObject obj = GameObject.Find(root);
-                        if (obj == null)
-                            Console.WriteLine("not found: " + root);
-                        else
+                        if (obj != null)
                             Show(obj.transform, "");
+                        else if (arg != null)
+                            Console.WriteLine("not found: " + root);
                     }
                     break;
                 case "quit":

@@ -629,6 +629,7 @@ public class GameMainPage : GamePage
             if (currentPageIndex != index)
             {
                 objFreeCoins.SetActive(ADState.hasOffer(0, true));
+                InitScript.AddTotalPageOpenTimes("shop");
                 (AppFacade.Instance.GetManager<TapperEventManager>("TapperEventManager")).TapperEnterPage("shop");
 
             }

@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine.Events), written for this project: UnityAction delegates
-// and UnityEvents holding runtime listeners.
+// and UnityEvents holding runtime listeners and the persistent calls a view sets.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -13,27 +15,41 @@ namespace UnityEngine.Events
     {
         protected readonly List<Delegate> calls = new List<Delegate>();
 
+        // Unity's persistent calls (set in a scene, here in a view): a public method on a component
+        // with its fixed arguments; they run before the runtime listeners.
+        internal readonly List<(Object target, MethodInfo method, object[] args)> persistent = new List<(Object, MethodInfo, object[])>();
+
         public void RemoveAllListeners() { calls.Clear(); }
+
+        protected void InvokePersistent()
+        {
+            foreach (var p in persistent.ToArray())
+            {
+                if (!p.target) continue;
+                try { p.method.Invoke(p.target, p.args); }
+                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void Invoke() { foreach (Delegate d in calls.ToArray()) ((UnityAction)d)(); }
+        public void Invoke() { InvokePersistent(); foreach (Delegate d in calls.ToArray()) ((UnityAction)d)(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void Invoke(T0 arg0) { foreach (Delegate d in calls.ToArray()) ((UnityAction<T0>)d)(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(); foreach (Delegate d in calls.ToArray()) ((UnityAction<T0>)d)(arg0); }
     }
 
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) { calls.Add(call); }
         public void RemoveListener(UnityAction<T0, T1> call) { calls.Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (Delegate d in calls.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
+        public void Invoke(T0 arg0, T1 arg1) { InvokePersistent(); foreach (Delegate d in calls.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (assets), written for this project: Resources.Load from a Resources
-// folder, the plain-text view format that stands in for prefabs (*.prefab), and Instantiate's copy.
+// folder, the plain-text view format that stands in for prefabs (*.prefab, with persistent calls on
+// events), and Instantiate's copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
@@ -175,9 +177,39 @@ namespace UnityEngine
                 return type.IsEnum ? Enum.ToObject(type, int.Parse(text, CultureInfo.InvariantCulture)) : ChangeType(text, type);
             }
             if (type == typeof(string)) return text;
-            GameObject target = text == "." ? root : root.transform.Find(text.StartsWith("./") ? text.Substring(2) : text)?.go;
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type)) return Call(root, text, type, file);
+            if (type == typeof(EventSystems.EventTrigger.Entry))
+            {
+                int sp = text.IndexOf(' ');
+                return new EventSystems.EventTrigger.Entry
+                {
+                    eventID = Enum.Parse<EventSystems.EventTriggerType>(text.Substring(0, sp)),
+                    callback = (EventSystems.EventTrigger.TriggerEvent)Call(root, text.Substring(sp + 1).Trim(), typeof(EventSystems.EventTrigger.TriggerEvent), file)
+                };
+            }
+            GameObject target = At(root, text);
             if (target == null && type.IsEnum) return Enum.Parse(type, text);
             return FromObject(target, type, text, file);
+        }
+
+        static GameObject At(GameObject root, string path)
+        {
+            return path == "." ? root : root.transform.Find(path.StartsWith("./") ? path.Substring(2) : path)?.go;
+        }
+
+        // "path:Component.Method(arg)": an event with that persistent call (a trigger entry is
+        // "EventId path:Component.Method()").
+        static Events.UnityEventBase Call(GameObject root, string text, Type type, string file)
+        {
+            Events.UnityEventBase ev = (Events.UnityEventBase)Activator.CreateInstance(type, true);
+            Match m = Regex.Match(text, @"^(.+):(\w+)\.(\w+)\((.*)\)$");
+            Type ct = m.Success ? FindType(m.Groups[2].Value) : null;
+            Component target = ct == null ? null : At(root, m.Groups[1].Value)?.GetComponent(ct);
+            string arg = m.Success ? m.Groups[4].Value.Trim() : "";
+            MethodInfo method = target == null ? null : ct.GetMethods().FirstOrDefault(x => x.Name == m.Groups[3].Value && x.GetParameters().Length == (arg == "" ? 0 : 1));
+            if (method == null) Debug.LogError("View " + file + ": no call " + text);
+            else ev.persistent.Add((target, method, arg == "" ? null : new[] { Convert(root, arg, method.GetParameters()[0].ParameterType, file) }));
+            return ev;
         }
 
         static object ChangeType(string text, Type type)
@@ -285,7 +317,16 @@ namespace UnityEngine
         {
             if (v == null || v is string || v.GetType().IsValueType) return v;
             if (v is Object) return map.TryGetValue(v, out object m) ? m : v;
-            if (v is Events.UnityEventBase) return fresh ?? Activator.CreateInstance(v.GetType(), true);
+            if (v is Events.UnityEventBase e)
+            {
+                Events.UnityEventBase n = fresh != null && fresh != v ? (Events.UnityEventBase)fresh : (Events.UnityEventBase)Activator.CreateInstance(v.GetType(), true);
+                foreach (var p in e.persistent) n.persistent.Add(((Object)CopyValue(p.target, null, map), p.method, p.args));
+                return n;
+            }
+            if (v is EventSystems.EventTrigger.Entry en)
+            {
+                return new EventSystems.EventTrigger.Entry { eventID = en.eventID, callback = (EventSystems.EventTrigger.TriggerEvent)CopyValue(en.callback, null, map) };
+            }
             if (v is Array a)
             {
                 Array n = Array.CreateInstance(a.GetType().GetElementType(), a.Length);

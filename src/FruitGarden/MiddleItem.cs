@@ -20,7 +20,7 @@ namespace FruitGarden
         {
             if (tips == null)
                 return;
-            tips.Pause();
+            tips.Kill();
             tips = null;
             transform.localScale = Vector3.one;
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -24,7 +25,15 @@ public class GameFixture
         };
         new GameObject("GameManager").AddComponent<LuaFramework.Main>();
         Player.Run(1f);
+        BootCoinsText = Find("NormalRoot/GameMainPage(Clone)/TopBarPage/Frame/Button-coins/Text").GetComponent<Text>().text;
+        BootErrors = Errors.ToList();
     }
+
+    /// <summary>
+    /// The main page's coins text and the errors logged, right after the start.
+    /// </summary>
+    public static string BootCoinsText;
+    public static List<string> BootErrors;
 
     public static GameObject Find(string path)
     {

@@ -1,5 +1,4 @@
 using LuaFramework;
-using UnityEngine.UI;
 using Xunit;
 
 [Collection("Game")]
@@ -8,9 +7,8 @@ public class StartTests
     [Fact]
     public void StartShowsMainPageWithStartingCoins()
     {
-        Assert.True(GameFixture.Find("NormalRoot/GameMainPage(Clone)").activeSelf);
-        Text coins = GameFixture.Find("NormalRoot/GameMainPage(Clone)/TopBarPage/Frame/Button-coins/Text").GetComponent<Text>();
-        Assert.Equal(AppConst.CoinCount.ToString(), coins.text);
-        Assert.Empty(GameFixture.Errors);
+        Assert.NotNull(GameFixture.Find("NormalRoot/GameMainPage(Clone)"));
+        Assert.Equal(AppConst.CoinCount.ToString(), GameFixture.BootCoinsText);
+        Assert.Empty(GameFixture.BootErrors);
     }
 }

@@ -412,6 +412,7 @@ namespace PribeZa.UI
                     }
 
                     ButtonDoScaleShow(current_close);
+                    ButtonDoScaleShow(current_retry);
 
                     // Close, the guide and the remove-ad check come last, once all other buttons
                     // are visible.

@@ -204,7 +204,7 @@ namespace PribeZa.UI
                 activeObj.SetActive(true);
                 unactiveObj.SetActive(false);
                 btn_close.gameObject.SetActive(false);
-                coins_text.text = giftRewards1.ToString();
+                coins_text.text = giftRewards2.ToString();
             }
             //达到事60颗星，但是还没有达到120颗星
             else if (starCount < giftStarsCount3)
