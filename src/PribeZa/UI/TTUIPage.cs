@@ -41,7 +41,6 @@ namespace PribeZa.UI
 
         public UIType type;
         public UIMode mode;
-        public UICollider collider;
         public GameObject gameObject;
         public Transform transform;
         protected string[] m_MessageList;
@@ -54,7 +53,6 @@ namespace PribeZa.UI
         {
             this.type = type;
             this.mode = mod;
-            this.collider = col;
         }
 
         public virtual void Awake(GameObject go) { }
