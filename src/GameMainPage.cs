@@ -160,10 +160,13 @@ public class GameMainPage : GamePage
                 if (isTrue)
                 {
                     InitScript.AddContinueLoginRewardDays();
+                    InitScript.AddContinuousLoginDays();
+                    (AppFacade.Instance.GetManager<TapperEventManager>("TapperEventManager")).ContinuousLoginTapper();
                 }
                 else
                 {
                     InitScript.ResetContinueLoginRewardDays();
+                    InitScript.ResetContinuousLoginDays();
                 }
             }
 

@@ -111,6 +111,14 @@ public class SettingsPage : GamePage
         // The onLogin listener exists only while the page is active, and Hide removes it. Add and
         // remove must stay paired, or each showing would add one more listener.
         FBAgent.main.onLogin.AddListener(RefreshFBObject);
+
+        bool soundCanPlay = soundManager.CanPlaySoundEffect();
+        btn_sound.gameObject.SetActive(soundCanPlay);
+        btn_sound_mute.gameObject.SetActive(!soundCanPlay);
+
+        bool musicCanPlay = soundManager.CanPlayBackSound();
+        btn_music.gameObject.SetActive(musicCanPlay);
+        btn_music_mute.gameObject.SetActive(!musicCanPlay);
     }
 
     public override void Hide()

@@ -171,8 +171,8 @@ public class TapperEventManager : Manager
         switch (type)
         {
             case MarkType.Repeat:
-            case MarkType.RepeatAndReset:
                 return true;
+            case MarkType.RepeatAndReset:
             case MarkType.SingleAndReset:
                 // The key includes today's short date string, so a new calendar day starts
                 // unmarked; old day keys are never removed.

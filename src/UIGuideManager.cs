@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Guides the player through a sequence of buttons: each step waits until its object exists,
-/// then until its button is clicked, and then the next step starts.
+/// then, with the finger on it, until its button is clicked, and then the next step starts.
 /// </summary>
 public class UIGuideManager : MonoBehaviour
 {
@@ -42,9 +42,11 @@ public class UIGuideManager : MonoBehaviour
             UnityAction onClick = () => clicked = true;
             Button button = target.GetComponent<Button>();
             button.onClick.AddListener(onClick);
+            GameObject finger = Instantiate(Resources.Load<GameObject>("Prefabs/Finger"), target.transform);
             while (!clicked)
                 yield return null;
             button.onClick.RemoveListener(onClick);
+            Destroy(finger);
         }
         IsFinish = true;
     }

@@ -171,6 +171,7 @@ namespace UnityEngine
                 return list;
             }
             if (text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"') return ChangeType(text.Substring(1, text.Length - 2), type);
+            if (text.StartsWith("@") && type == typeof(Sprite)) return Resources.Load<Sprite>(text.Substring(1));
             if (text.StartsWith("@")) return FromObject(Resources.Load<GameObject>(text.Substring(1)), type, text, file);
             if (text == "true" || text == "false" || double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _))
             {

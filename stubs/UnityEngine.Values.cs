@@ -46,7 +46,16 @@ namespace UnityEngine
 
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t) { return Lerp(a, b, t); }
+        // Turns a's direction toward b's by t of the angle between them, and blends the lengths.
+        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            Vector3 u = a.normalized, v = b.normalized;
+            float dot = Mathf.Clamp(u.x * v.x + u.y * v.y + u.z * v.z, -1f, 1f);
+            float angle = (float)Math.Acos(dot) * t;
+            Vector3 dir = u * (float)Math.Cos(angle) + (v - u * dot).normalized * (float)Math.Sin(angle);
+            return dir * (a.magnitude + (b.magnitude - a.magnitude) * t);
+        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }

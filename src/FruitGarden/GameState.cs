@@ -21,5 +21,6 @@ namespace FruitGarden
     public static class ItemType
     {
         public const int Base = 0;
+        public const int Colorful = 8;  // the colourful candy
     }
 }

@@ -127,6 +127,8 @@ namespace FruitGarden
             Swap(a, b);
             yield return new WaitForSeconds(MOVE_TIME);
             HashSet<Square> matched = FindMatches();
+            AddColorful(matched, a, b);
+            AddColorful(matched, b, a);
             if (matched.Count == 0)
             {
                 // No line: the pieces go back and the move costs nothing.
@@ -266,6 +268,26 @@ namespace FruitGarden
         }
 
         /// <summary>
+        /// A colourful candy swapped with a fruit takes itself and every fruit of that colour.
+        /// </summary>
+        private void AddColorful(HashSet<Square> set, Square candy, Square other)
+        {
+            int color = ColorAt(other.row, other.col);
+            if (candy.MiddleItem.baseData.id != ItemType.Colorful || color < 0)
+            {
+                return;
+            }
+            set.Add(candy);
+            foreach (Square sq in squares)
+            {
+                if (ColorAt(sq.row, sq.col) == color)
+                {
+                    set.Add(sq);
+                }
+            }
+        }
+
+        /// <summary>
         /// The colour of the coloured piece there, -1 for none.
         /// </summary>
         private int ColorAt(int row, int col)
@@ -391,10 +413,11 @@ namespace FruitGarden
         }
 
         /// <summary>
-        /// Leaves the level; the callback runs once the role had time to react.
+        /// Leaves the level at once; the callback runs once the role had time to react.
         /// </summary>
         public void ExitGame(Action callback)
         {
+            GameState = GameState.FAILED;
             StartCoroutine(AfterExit(callback));
         }
 

@@ -135,12 +135,16 @@ public class MapTests
             GameFixture.Home();
             Assert.False(UIGuideManager.main.IsFinish);
             Assert.True(InitScript.GetUIGuideMask("BigLevelToSmallLevel"));
+            GameFixture.Find(Chapter + "/Finger(Clone)");
             GameFixture.Click(Chapter);
+            Assert.False(Shown(Chapter + "/Finger(Clone)"));
             Back();
             GameFixture.Click(Lv(2));
             Assert.False(UIGuideManager.main.IsFinish);
+            GameFixture.Find(Lv(3) + "/Finger(Clone)");
             GameFixture.Click(Lv(3));
             Assert.True(UIGuideManager.main.IsFinish);
+            Assert.False(Shown(Lv(3) + "/Finger(Clone)"));
             GameFixture.Home();
             Assert.True(UIGuideManager.main.IsFinish);
         }

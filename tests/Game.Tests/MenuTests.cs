@@ -106,13 +106,16 @@ public class MenuTests
     {
         GameFixture.Home();
         SoundManager sound = AppFacade.Instance.GetManager<SoundManager>("SoundManager");
-        sound.SetSoundEffect(true);
+        sound.SetSoundEffect(false);
         sound.SetPlayBackSound(true);
         GameFixture.Click(Main + "/TopBarPage/Frame/Button-settings");
         string buttons = "NormalRoot/SettingsPage(Clone)/Frame/Buttons/";
         Assert.Null(GameObject.Find(buttons + "Button-login"));
         Assert.Null(GameObject.Find(buttons + "Button-logout"));
+        Assert.Null(GameObject.Find(buttons + "Button-Sound"));
+        Assert.Null(GameObject.Find(buttons + "Button-Music-mute"));
 
+        GameFixture.Click(buttons + "Button-Sound-mute");
         GameFixture.Click(buttons + "Button-Sound");
         Assert.False(sound.CanPlaySoundEffect());
         Assert.Null(GameObject.Find(buttons + "Button-Sound"));
@@ -154,8 +157,12 @@ public class MenuTests
     [Fact]
     public void DailyLoginGrowsTheStreakAndPaysTodayOnce()
     {
+        PlayerPrefs.SetInt(InitScript.CONTINUOUS_LOGIN_DAYS, 2);
+        AdjustTapper.Tracked.Clear();
         NewDay(3, true);
         Assert.Equal(4, InitScript.GetContinueLoginRewardDays());
+        Assert.Equal(3, InitScript.GetContinuousLoginDays());
+        Assert.Equal(new[] { "jzuwb6" }, AdjustTapper.Tracked);
         string days = "NormalRoot/LoginRewardPage(Clone)/Frame/Days/";
         Assert.NotNull(GameObject.Find(days + "day4/today"));
         Assert.Null(GameObject.Find(days + "day3/today"));
@@ -191,6 +198,7 @@ public class MenuTests
         Assert.Equal("499/500", rows.GetChild(9).Find("process").GetComponent<Text>().text);
         Assert.False(rows.GetChild(9).Find("claim").GetComponent<Button>().interactable);
         Assert.Equal("1/1", rows.GetChild(16).Find("process").GetComponent<Text>().text);
+        Assert.Equal("coin", rows.GetChild(16).Find("Icon").GetComponent<Image>().overrideSprite.name);
 
         int coins = InitScript.GetCoinsCount();
         GameFixture.Click(Tasks + "/TaskItem(Clone)/claim");
@@ -237,6 +245,7 @@ public class MenuTests
     {
         NewDay(5, false);
         Assert.Equal(1, InitScript.GetContinueLoginRewardDays());
+        Assert.Equal(0, InitScript.GetContinuousLoginDays());
         Assert.NotNull(GameObject.Find("NormalRoot/LoginRewardPage(Clone)/Frame/Days/day1/today"));
 
         LoginRewardManager manager = GameFixture.Find("NormalRoot/LoginRewardPage(Clone)").GetComponent<LoginRewardManager>();

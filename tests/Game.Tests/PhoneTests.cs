@@ -249,7 +249,7 @@ public class PhoneTests
             Tapper.SendEvent(name);
             Tapper.SendEvent(name);
         }
-        Assert.Equal(new[] { "ub3dvx", "wii8gx", "yueh4j", "yueh4j", "v4u4ka", "v4u4ka" }, AdjustTapper.Tracked);
+        Assert.Equal(new[] { "ub3dvx", "wii8gx", "yueh4j", "yueh4j", "v4u4ka" }, AdjustTapper.Tracked);
         Assert.Equal("event id no such event not found.", Logs.Last());
 
         string[] reached = { "7kayfx", "x9vrgj", "61b9fo", "9r4xmc", "3vtr3i", "5ovkag", "pr7ruz", "cy7o99", "26jpoc", "p5jvdh",

@@ -238,6 +238,7 @@ public class PlayTests
         Input.SetKeyDown(KeyCode.Escape);
         Player.Frame();
         GameFixture.Click("NormalRoot/GamePausePage(Clone)/Frame/Buttons/Button-Menu");
+        Assert.Equal(GameState.FAILED, LM.GameState);
         Player.Run(1f);
         Assert.Equal(failed + 1, InitScript.GetPerLevelFailedTime(2));
         Assert.Empty(LM.GetAllSquares());

@@ -88,7 +88,6 @@ public class RestTests
     [Fact]
     public void ConverterSwapsBytesForBigEndianOnly()
     {
-        Assert.True(BitConverter.IsLittleEndian);
         Assert.Equal(0x04030201, Converter.GetBigEndian(0x01020304));
         Assert.Equal(unchecked((int)0x800000FF), Converter.GetBigEndian(unchecked((int)0xFF000080)));
         Assert.Equal(0xDDCCBBAAu, Converter.GetBigEndian(0xAABBCCDDu));
@@ -96,6 +95,7 @@ public class RestTests
         Assert.Equal(0x0807060504030201L, Converter.GetBigEndian(0x0102030405060708L));
         Assert.Equal(unchecked((long)0x80000000000000FFUL), Converter.GetBigEndian(unchecked((long)0xFF00000000000080UL)));
         Assert.Equal(BitConverter.GetBytes(1.5).Reverse(), BitConverter.GetBytes(Converter.GetBigEndian(1.5)));
+        Assert.Equal(BitConverter.GetBytes(1.5f).Reverse(), BitConverter.GetBytes(Converter.GetBigEndian(1.5f)));
 
         Assert.Equal(0x01020304, Converter.GetLittleEndian(0x01020304));
         Assert.Equal(0xAABBCCDDu, Converter.GetLittleEndian(0xAABBCCDDu));
@@ -177,7 +177,9 @@ public class RestTests
         arc.to = to.transform;
 
         Player.Run(0.5f);
-        Assert.True(icon.transform.position != from.transform.position && icon.transform.position != to.transform.position);
+        Vector3 mid = icon.transform.position;
+        Assert.True(mid != from.transform.position && mid != to.transform.position);
+        Assert.True(Math.Abs(mid.x * 4 - mid.y * 3) / 5 > 0.5f);
         Player.Run(0.6f);
         Assert.True(icon.transform.position == to.transform.position);
         Assert.True(icon != null);

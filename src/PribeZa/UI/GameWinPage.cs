@@ -411,8 +411,8 @@ namespace PribeZa.UI
                         animator_close.enabled = true;
                     }
 
-                    ButtonDoScaleShow(current_close);
                     ButtonDoScaleShow(current_retry);
+                    ButtonDoScaleShow(current_close);
 
                     // Close, the guide and the remove-ad check come last, once all other buttons
                     // are visible.
