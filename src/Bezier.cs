@@ -5,7 +5,10 @@ using UnityEngine;
 /// </summary>
 public class Bezier
 {
-    Vector3 p0, p1, p2, p3;
+    Vector3 p0;
+    Vector3 p1;
+    Vector3 p2;
+    Vector3 p3;
 
     public Bezier(Vector3 v0, Vector3 v1, Vector3 v2, Vector3 v3)
     {

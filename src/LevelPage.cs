@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The level grid; Tweening is true while the page animates, when its levels take no clicks.
+/// The level grid; while Tweening is set, its levels take no clicks. The grid has no animation
+/// that sets it, so it stays false.
 /// </summary>
 public class LevelPage : MonoBehaviour
 {

@@ -5,15 +5,6 @@ using PribeZa.UI;
 using UnityEngine;
 
 /// <summary>
-/// One day of the login reward on the page, with the content shown for it.
-/// </summary>
-public class LoginRewardItem : MonoBehaviour
-{
-    public Transform rewardContent;
-    public GameObject today;
-}
-
-/// <summary>
 /// What one day of the login reward grants.
 /// </summary>
 public class LoginRewardInfo
@@ -51,7 +42,9 @@ public class LoginRewardManager : MonoBehaviour
     public void SetIndex(int index)
     {
         for (int i = 0; i < items.Length; i++)
+        {
             items[i].today.SetActive(i == DayIndex(index));
+        }
     }
 
     public LoginRewardItem getLoginRewardItem(int days)
@@ -70,15 +63,31 @@ public class LoginRewardManager : MonoBehaviour
         foreach (RewardItem reward in getLoginRewardInfo(days).rewards)
         {
             int count = doubleReward ? reward.count * 2 : reward.count;
-            if (reward.type == RewardType.Coin)
-                InitScript.AddCoinsCount(count);
-            else
-                InitScript.AddProp((PropType)(reward.type - 1), count);
+            switch (reward.type)
+            {
+                case RewardType.Coin:
+                    InitScript.AddCoinsCount(count);
+                    break;
+                case RewardType.Hammer:
+                    InitScript.AddProp(PropType.HAMMER, count);
+                    break;
+                case RewardType.Cross:
+                    InitScript.AddProp(PropType.CROSS, count);
+                    break;
+                case RewardType.Colorful:
+                    InitScript.AddProp(PropType.COLORFUL, count);
+                    break;
+            }
             granted.Add(new RewardItem(reward.type, count));
         }
         InitScript.SetContinueLoginRewardGot(DateTime.Now, true);
-        AppFacade.Instance.SendMessageCommand(NotiConst.COINS_CHANGE);
         if (showView)
+        {
             GetPropPage.ShowPageWithData(granted);
+        }
+        else
+        {
+            AppFacade.Instance.SendMessageCommand(NotiConst.COINS_CHANGE);
+        }
     }
 }

@@ -26,12 +26,16 @@ public class LoopScrollView : MonoBehaviour
         for (int i = 0; i < data.Count; i++)
         {
             if (i == items.Count)
+            {
                 items.Add(Instantiate(itemPrefab, content));
+            }
             GameObject item = items[i];
             item.SetActive(true);
             item.GetComponent<UILoopItem>().OnUpdate(i, item, data[i]);
         }
         for (int i = data.Count; i < items.Count; i++)
+        {
             items[i].SetActive(false);
+        }
     }
 }

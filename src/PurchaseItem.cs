@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,8 +8,6 @@ using UnityEngine.UI;
 public class PurchaseItem : MonoBehaviour
 {
     const string BUY_ONLY_ONCE = "/BUY_ONLY_ONCE/";
-
-    static List<PurchaseItem> shown = new List<PurchaseItem>();
 
     [SerializeField]
     string skuid;
@@ -23,19 +20,14 @@ public class PurchaseItem : MonoBehaviour
         transform.Find("price").GetComponent<Text>().text = "$" + data.price;
         transform.Find("coins").GetComponent<Text>().text = data.coins.ToString();
         transform.Find("Button").GetComponent<Button>().onClick.AddListener(OnBuyClick);
-        shown.Add(this);
-        Refresh();
     }
 
-    void OnDestroy()
-    {
-        shown.Remove(this);
-    }
-
-    void Refresh()
+    void OnEnable()
     {
         if (data.buyOnlyOnce && PlayerPrefs.GetInt(BUY_ONLY_ONCE + data.skukey, 0) != 0)
+        {
             gameObject.SetActive(false);
+        }
     }
 
     void OnBuyClick()
@@ -47,7 +39,5 @@ public class PurchaseItem : MonoBehaviour
     public static void SetBuyOnlyOnceFlag(string key)
     {
         PlayerPrefs.SetInt(BUY_ONLY_ONCE + key, 1);
-        foreach (PurchaseItem item in shown)
-            item.Refresh();
     }
 }

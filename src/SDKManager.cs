@@ -15,7 +15,9 @@ public class SDKManager : Manager
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
+        {
             AppFacade.Instance.SendMessageCommand(NotiConst.ON_BACK_PRESS);
+        }
     }
 
     public void CallSDK(int id)

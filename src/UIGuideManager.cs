@@ -34,9 +34,12 @@ public class UIGuideManager : MonoBehaviour
     {
         foreach (string path in info.sequence)
         {
-            GameObject target;
-            while ((target = GameObject.Find(path)) == null)
+            GameObject target = GameObject.Find(path);
+            while (target == null)
+            {
                 yield return null;
+                target = GameObject.Find(path);
+            }
 
             bool clicked = false;
             UnityAction onClick = () => clicked = true;
@@ -44,7 +47,9 @@ public class UIGuideManager : MonoBehaviour
             button.onClick.AddListener(onClick);
             GameObject finger = Instantiate(Resources.Load<GameObject>("Prefabs/Finger"), target.transform);
             while (!clicked)
+            {
                 yield return null;
+            }
             button.onClick.RemoveListener(onClick);
             Destroy(finger);
         }

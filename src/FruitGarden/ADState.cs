@@ -8,24 +8,19 @@ namespace FruitGarden
     {
         public static string videoPlace;
 
-        static SDKManager SDKMgr
-        {
-            get { return AppFacade.Instance.GetManager<SDKManager>("SDKManager"); }
-        }
-
         public static bool hasVideo(string place)
         {
-            return SDKMgr.AndroidCall.CallStatic<bool>("hasVideo", place);
+            return InitScript.SDKMgr.AndroidCall.CallStatic<bool>("hasVideo", place);
         }
 
         public static bool hasNative(string place)
         {
-            return SDKMgr.AndroidCall.CallStatic<bool>("hasNative", place);
+            return InitScript.SDKMgr.AndroidCall.CallStatic<bool>("hasNative", place);
         }
 
         public static bool hasOffer(int type, bool flag)
         {
-            return SDKMgr.AndroidCall.CallStatic<bool>("hasOffer", type, flag);
+            return InitScript.SDKMgr.AndroidCall.CallStatic<bool>("hasOffer", type, flag);
         }
 
         public static void ShowVideo(string place)
@@ -34,7 +29,7 @@ namespace FruitGarden
             SDKData data = new SDKData();
             data.ID = SDK.SDK_ID.SHOW_VIDEO;
             data.stringValue = place;
-            SDKMgr.CallSDK(new MsgInfo(data.ID, data));
+            InitScript.SDKMgr.CallSDK(new MsgInfo(data.ID, data));
         }
     }
 }

@@ -21,7 +21,9 @@ namespace FruitGarden
         public virtual void Destroy(bool es = true, float delay = 0)
         {
             if (destroying)
+            {
                 return;
+            }
             destroying = true;
             StopTips();
             LevelManager.Instance.AddItemDestroyData(baseData);

@@ -51,7 +51,7 @@ namespace FruitGarden
             go.SetActive(false);
             go.transform.SetParent(transform, false);
             if (!pool.ContainsKey(id)) pool[id] = new Stack<GameObject>();
-            if (!pool[id].Contains(go)) pool[id].Push(go);
+            pool[id].Push(go);
         }
 
         public Sprite GetItemSprite(int id, int color)

@@ -71,7 +71,11 @@ namespace FruitGarden
                 sq.name = "r" + sq.row + "c" + sq.col;
                 sq.transform.localPosition = new Vector3(sq.col - (data.maxCols - 1) / 2f, (data.maxRows - 1) / 2f - sq.row, 0) * SIZE;
                 sq.Interactable = true;
-                sq.creator = CreatorFor(sq) ?? defaultCreator;
+                sq.creator = CreatorFor(sq);
+                if (sq.creator == null)
+                {
+                    sq.creator = defaultCreator;
+                }
                 squares[i] = sq;
 
                 BaseItemData bottom = At(data.bottomItems, i);
@@ -83,7 +87,11 @@ namespace FruitGarden
                     item.transform.localPosition = Vector3.zero;
                     sq.BottomItem = item as BottomItem;
                 }
-                BaseItemData middle = At(data.middleItems, i) ?? Draw(sq);
+                BaseItemData middle = At(data.middleItems, i);
+                if (middle == null)
+                {
+                    middle = Draw(sq);
+                }
                 Put(sq, ItemFactory.Instance.Create(new BaseItemData(middle)), sq.transform.position);
             }
             UpdateSpriteMask();
@@ -109,7 +117,9 @@ namespace FruitGarden
         public void OnSquareClick(Square sq)
         {
             if (GameState != GameState.PLAYING || paused || !sq.Interactable)
+            {
                 return;
+            }
             if (selected != null && Mathf.Abs(selected.row - sq.row) + Mathf.Abs(selected.col - sq.col) == 1)
             {
                 StartCoroutine(DoMove(selected, sq));
@@ -192,7 +202,12 @@ namespace FruitGarden
             sq.MiddleItem = null;
             item.Destroy();
             BottomItem bottom = sq.BottomItem;
-            if (bottom != null && bottom.baseData.hp > 0 && --bottom.baseData.hp == 0)
+            if (bottom == null || bottom.baseData.hp == 0)
+            {
+                return;
+            }
+            bottom.baseData.hp--;
+            if (bottom.baseData.hp == 0)
             {
                 bottom.Destroy();
             }
@@ -302,7 +317,8 @@ namespace FruitGarden
         /// </summary>
         private BaseItemData Draw(Square sq)
         {
-            int r = sq.row, c = sq.col;
+            int r = sq.row;
+            int c = sq.col;
             BaseItemData d = sq.creator.GetRandomItemData();
             for (int i = 0; i < 100 && ((ColorAt(r, c - 1) == d.color && ColorAt(r, c - 2) == d.color)
                 || (ColorAt(r - 1, c) == d.color && ColorAt(r - 2, c) == d.color)); i++)
@@ -338,8 +354,7 @@ namespace FruitGarden
         public void AddItemDestroyData(BaseItemData item)
         {
             InitScript.AddItemDestroyCount(ItemDestroyData.GetKey(item.id, item.color), 1);
-            ItemInfo info;
-            if (Data.ItemInfos.TryGetValue(item.id, out info)) gameData.totalScore += info.score;
+            gameData.totalScore += Data.ItemInfos[item.id].score;
             for (int i = 0; i < data.targetList.Count; i++)
             {
                 BaseItemData t = data.targetList[i].itemData;
@@ -369,7 +384,6 @@ namespace FruitGarden
         /// </summary>
         private void Fail()
         {
-            GameState = GameState.FAILED;
             EventManager.main.Fire(this, new OnGameNoMoreLimitEvent());
             OnGameFailed();
             ExitGame(() =>
@@ -383,7 +397,15 @@ namespace FruitGarden
         public int GetCurrentStarCount()
         {
             int score = gameData.totalScore;
-            return score >= data.star3 ? 3 : score >= data.star2 ? 2 : score >= data.star1 ? 1 : 0;
+            if (score >= data.star3)
+            {
+                return 3;
+            }
+            if (score >= data.star2)
+            {
+                return 2;
+            }
+            return score >= data.star1 ? 1 : 0;
         }
 
         public bool IsPause()
@@ -453,9 +475,8 @@ namespace FruitGarden
 
         public Square GetSquare(int row, int col)
         {
-            if (data == null || row < 0 || col < 0 || row >= data.maxRows || col >= data.maxCols) return null;
-            int i = row * data.maxCols + col;
-            return i < squares.Length ? squares[i] : null;
+            if (row < 0 || col < 0 || row >= data.maxRows || col >= data.maxCols) return null;
+            return squares[row * data.maxCols + col];
         }
 
         public void UpdateSpriteMask()

@@ -19,7 +19,9 @@ namespace FruitGarden
         public override void StopTips()
         {
             if (tips == null)
+            {
                 return;
+            }
             tips.Kill();
             tips = null;
             transform.localScale = Vector3.one;

@@ -1,8 +1,8 @@
 namespace FruitGarden
 {
     /// <summary>
-    /// Message ids shared with the native SDK bridge. Every id in this file is distinct; 23, 39 and
-    /// 43 are the numbers InitScript and IAPManager send.
+    /// Message ids shared with the native SDK bridge. Every id in this file is distinct, and none is
+    /// 23, 39 or 43, the numbers InitScript and IAPManager send as they are.
     /// </summary>
     public class SDK
     {
@@ -18,11 +18,8 @@ namespace FruitGarden
             public const int READ_LEADERBOARD_TOP_SCORES = 8;
             public const int LOGIN_FAILED = 9;
             public const int SET_HOME_SHOW_INTERSTITIAL = 10;
-            public const int LEVEL_COMPLETE = 23;
-            public const int PURCHASE = 39;
             public const int PURCHASE_SUCCEEDED = 40;
             public const int PURCHASE_FAILED = 41;
-            public const int PAY_STATISTICS = 43;
         }
     }
 

@@ -13,7 +13,6 @@ namespace LuaFramework
 
         AudioSource effectSource;
         AudioSource backSource;
-        string backSoundName;
 
         void Awake()
         {
@@ -29,15 +28,16 @@ namespace LuaFramework
         }
 
         /// <summary>
-        /// Remembers the track and starts it when music is on.
+        /// Sets the track and starts it when music is on.
         /// </summary>
         public void PlayBacksound(string name, bool canPlay, bool loop)
         {
-            backSoundName = name;
             backSource.loop = loop;
             backSource.clip = Resources.Load<AudioClip>(name);
             if (canPlay && CanPlayBackSound())
+            {
                 backSource.Play();
+            }
         }
 
         public void SetSoundEffect(bool canPlay)

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using FruitGarden;
+using Newtonsoft.Json;
 using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -56,6 +58,25 @@ public class GameFixture
         Player.Run(0.5f);
         TTUIPage.ShowPage<GameMainPage>();
         Player.Run(0.1f);
+    }
+
+    /// <summary>
+    /// Level n's data, as the game loads it.
+    /// </summary>
+    public static LevelData Level(int n)
+    {
+        return JsonConvert.DeserializeObject<LevelData>(Resources.Load<TextAsset>("Levels/" + n).text);
+    }
+
+    /// <summary>
+    /// From the main page, starts a level on a seeded board and taps the goals popup away.
+    /// </summary>
+    public static void Play(LevelData data, int seed)
+    {
+        Home();
+        UnityEngine.Random.InitState(seed);
+        LevelManager.Instance.StartGame(data);
+        Click("NormalRoot/TargetPage(Clone)/Trigger");
     }
 
     /// <summary>

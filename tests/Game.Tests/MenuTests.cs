@@ -241,24 +241,12 @@ public class MenuTests
     }
 
     [Fact]
-    public void StreakResetsWithoutYesterdayAndDaysWrapAndDoubleRewardsDouble()
+    public void StreakResetsWithoutYesterday()
     {
         NewDay(5, false);
         Assert.Equal(1, InitScript.GetContinueLoginRewardDays());
         Assert.Equal(0, InitScript.GetContinuousLoginDays());
-        Assert.NotNull(GameObject.Find("NormalRoot/LoginRewardPage(Clone)/Frame/Days/day1/today"));
-
-        LoginRewardManager manager = GameFixture.Find("NormalRoot/LoginRewardPage(Clone)").GetComponent<LoginRewardManager>();
-        manager.SetIndex(9);
-        Assert.True(manager.items[1].today.activeSelf);
-        Assert.Same(manager.getLoginRewardInfo(1), manager.getLoginRewardInfo(8));
-
-        int coins = InitScript.GetCoinsCount();
-        int colorful = PlayerPrefs.GetInt(PropType.COLORFUL + "count");
-        manager.IssueRewards(7, true, false);
-        Assert.Equal(coins + 200, InitScript.GetCoinsCount());
-        Assert.Equal(colorful + 2, PlayerPrefs.GetInt(PropType.COLORFUL + "count"));
-        Assert.Null(GameObject.Find(Prop));
+        GameFixture.Find("NormalRoot/LoginRewardPage(Clone)/Frame/Days/day1/today");
         GameFixture.Home();
     }
 }

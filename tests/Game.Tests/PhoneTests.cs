@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FruitGarden;
-using Newtonsoft.Json;
 using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,15 +49,6 @@ public class PhoneTests
             PlayerPrefs.DeleteKey(Mark(t, DateTime.Now));
         }
         AdjustTapper.Tracked.Clear();
-    }
-
-    static LevelData StartLevel(int level)
-    {
-        LevelData data = JsonConvert.DeserializeObject<LevelData>(Resources.Load<TextAsset>("Levels/" + level).text);
-        UnityEngine.Random.InitState(level);
-        LevelManager.Instance.StartGame(data);
-        GameFixture.Click("NormalRoot/TargetPage(Clone)/Trigger");
-        return data;
     }
 
     [Fact]
@@ -109,8 +99,8 @@ public class PhoneTests
         Assert.Equal(coins + 40, InitScript.GetCoinsCount());
         Assert.Null(GameObject.Find("NormalRoot/LoginRewardPage(Clone)"));
 
-        GameFixture.Home();
-        LevelData data = StartLevel(3);
+        LevelData data = GameFixture.Level(3);
+        GameFixture.Play(data, 3);
         PlayerPrefs.DeleteKey("[" + InitScript.HAS_GET_GAMEWIN_REWARD + "][3]");
         LevelManager.Instance.gameData.totalScore = data.star1;
         Logs.Clear();
@@ -172,7 +162,7 @@ public class PhoneTests
         int coins = InitScript.GetCoinsCount(), pays = InitScript.GetTotalPayTimes();
         Logs.Clear();
         GameFixture.Click(Shop + "/coins100/Button");
-        Assert.Equal(new[] { SDK.SDK_ID.PURCHASE }, Calls());
+        Assert.Equal(new[] { 39 }, Calls());
         Assert.Equal(coins, InitScript.GetCoinsCount());
 
         InitScript.SetRemoveAds(false);
@@ -187,7 +177,7 @@ public class PhoneTests
             Assert.Equal(hammers + 1, PlayerPrefs.GetInt(PropType.HAMMER + "count"));
             Assert.Equal(pays + 1, InitScript.GetTotalPayTimes());
             Assert.True(InitScript.GetRemoveAds());
-            Assert.Equal(new[] { SDK.SDK_ID.PURCHASE, SDK.SDK_ID.PAY_STATISTICS, SDKType.HIDE_BANNER, SDK.SDK_ID.SET_HOME_SHOW_INTERSTITIAL }, Calls());
+            Assert.Equal(new[] { 39, 43, SDKType.HIDE_BANNER, SDK.SDK_ID.SET_HOME_SHOW_INTERSTITIAL }, Calls());
             Assert.Null(GameObject.Find(Shop + "/gift0099"));
             Assert.Equal(4, GameFixture.Find("PopUpRoot/GetPropPage(Clone)/RewardRoot/items").transform.childCount);
 
@@ -227,7 +217,7 @@ public class PhoneTests
         }
         InitScript.SetRemoveAds(false);
 
-        StartLevel(2);
+        GameFixture.Play(GameFixture.Level(2), 2);
         Logs.Clear();
         Input.SetKeyDown(KeyCode.Escape);
         Player.Frame();

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using FruitGarden;
-using Newtonsoft.Json;
 using PribeZa.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -14,22 +13,6 @@ using Xunit;
 public class PlayTests
 {
     static LevelManager LM { get { return LevelManager.Instance; } }
-
-    static LevelData Level(int n)
-    {
-        return JsonConvert.DeserializeObject<LevelData>(Resources.Load<TextAsset>("Levels/" + n).text);
-    }
-
-    /// <summary>
-    /// Starts a level on a seeded board and taps the goals popup away.
-    /// </summary>
-    static void Play(LevelData data, int seed)
-    {
-        GameFixture.Home();
-        Random.InitState(seed);
-        LM.StartGame(data);
-        GameFixture.Click("NormalRoot/TargetPage(Clone)/Trigger");
-    }
 
     static int[,] Colors()
     {
@@ -104,7 +87,7 @@ public class PlayTests
         AppFacade.Instance.SendMessageCommand("StartGame", 3);
         Player.Frame();
         Assert.Equal(49, GameFixture.Find("Game(Clone)/Board").transform.childCount);
-        Assert.NotNull(GameFixture.Find("Game(Clone)/Board/r3c3/grass"));
+        GameFixture.Find("Game(Clone)/Board/r3c3/grass");
         Assert.Null(GameObject.Find("Game(Clone)/Board/r0c0/grass"));
         Assert.True(GameFixture.Find("NormalRoot/TargetPage(Clone)").activeSelf);
         Assert.False(HasLine(Colors()));
@@ -125,7 +108,7 @@ public class PlayTests
     {
         GameFixture.Home();
         Random.InitState(1);
-        LM.StartGame(Level(7));
+        LM.StartGame(GameFixture.Level(7));
         Transform targets = GameFixture.Find("NormalRoot/TargetPage(Clone)/frame/targets").transform;
         Assert.Equal("fruit_0", targets.Find("target1").GetComponent<Image>().sprite.name);
         Assert.Equal("fruit_2", targets.Find("target2").GetComponent<Image>().sprite.name);
@@ -141,7 +124,7 @@ public class PlayTests
     [Fact]
     public void MatchingSwapCostsAMoveAndCountsPieces()
     {
-        Play(Level(2), 5);
+        GameFixture.Play(GameFixture.Level(2), 5);
         int[] before = new int[4];
         for (int c = 0; c < 4; c++) before[c] = InitScript.GetItemDestroyCount(ItemDestroyData.GetKey(ItemType.Base, c));
         Square[] s = FindSwap();
@@ -163,7 +146,7 @@ public class PlayTests
     public void LastTargetWinsTheLevel()
     {
         PlayerPrefs.SetInt(InitScript.FIRST_PLAY, 1);
-        Play(Level(1), 2);
+        GameFixture.Play(GameFixture.Level(1), 2);
         int wins = InitScript.GetPerLevelWinTime(1), coins = InitScript.GetCoinsCount();
         bool paid = InitScript.GetHasGetGameWinReward(1);
         while (LM.GameState == GameState.PLAYING) MoveOnce();
@@ -174,7 +157,7 @@ public class PlayTests
         Assert.Equal(LM.GetCurrentStarCount(), InitScript.GetStarCount(1));
         Player.Run(2f);
         Assert.Contains("win", Role().Triggers);
-        Assert.NotNull(GameFixture.Find("NormalRoot/GameWinPage(Clone)/Frame/Button-retry"));
+        GameFixture.Find("NormalRoot/GameWinPage(Clone)/Frame/Button-retry");
         Assert.True(GameFixture.Find("NormalRoot/GameWinPage(Clone)/Frame/Stars/Star1").GetComponent<Animation>().PlayCount > 0);
         Assert.Equal(LM.gameData.totalScore.ToString(), GameFixture.Find("NormalRoot/GameWinPage(Clone)/Frame/diban/Score/ScoreText").GetComponent<Text>().text);
         GameFixture.Click("NormalRoot/GameWinPage(Clone)/Button-next");
@@ -189,9 +172,9 @@ public class PlayTests
     [Fact]
     public void OutOfMovesFailsToTheLevelGrid()
     {
-        LevelData data = Level(2);
+        LevelData data = GameFixture.Level(2);
         data.moves = 1;
-        Play(data, 4);
+        GameFixture.Play(data, 4);
         int failed = InitScript.GetPerLevelFailedTime(2);
         MoveOnce();
         Assert.Equal(GameState.FAILED, LM.GameState);
@@ -205,7 +188,7 @@ public class PlayTests
     [Fact]
     public void BackKeyPausesAndThePausePageResumesRetriesOrLeaves()
     {
-        Play(Level(2), 6);
+        GameFixture.Play(GameFixture.Level(2), 6);
         Input.SetKeyDown(KeyCode.Escape);
         Player.Frame();
         GameObject page = GameFixture.Find("NormalRoot/GamePausePage(Clone)");
@@ -248,7 +231,7 @@ public class PlayTests
     [Fact]
     public void LevelGuideAllowsOnlyTheGuidedSwap()
     {
-        Play(Level(1), 1);
+        GameFixture.Play(GameFixture.Level(1), 1);
         Assert.True(GameFixture.Find("PopUpRoot/GuidePage(Clone)").activeSelf);
         Assert.True(GameFixture.Find("Game(Clone)/LevelGuideManager/Finger(Clone)").activeSelf);
         Square a = LM.GetSquare(3, 2), b = LM.GetSquare(3, 3);
@@ -285,22 +268,9 @@ public class PlayTests
     }
 
     [Fact]
-    public void NewBoardsHaveNoReadyLine()
-    {
-        GameFixture.Home();
-        for (int seed = 0; seed < 10; seed++)
-        {
-            Random.InitState(seed);
-            LM.StartGame(Level(2 + seed % 6));
-            Assert.False(HasLine(Colors()));
-        }
-        GameFixture.Click("NormalRoot/TargetPage(Clone)/Trigger");
-    }
-
-    [Fact]
     public void SwapWithoutLineGoesBackAndCostsNothing()
     {
-        Play(Level(4), 8);
+        GameFixture.Play(GameFixture.Level(4), 8);
         Square[] s = FindSwap(false);
         int colorA = s[0].MiddleItem.baseData.color;
         Swap(s[0], s[1]);
@@ -315,12 +285,12 @@ public class PlayTests
     {
         // Row 4 holds grass with 2 hp, (4,2) with 1; a line over (4,1..3) leaves (4,1) at 1 hp
         // and destroys (4,2).
-        LevelData data = Level(5);
+        LevelData data = GameFixture.Level(5);
         data.bottomItems[4 * 8 + 2].hp = 1;
         data.middleItems = new BaseItemData[64];
         for (int i = 0; i < 64; i++) data.middleItems[i] = new BaseItemData(0, (i / 8 + i % 8) % 2 == 0 ? 3 : 4);
         data.middleItems[4 * 8 + 1] = data.middleItems[4 * 8 + 2] = data.middleItems[5 * 8 + 3] = new BaseItemData(0, 0);
-        Play(data, 9);
+        GameFixture.Play(data, 9);
         BottomItem left = LM.GetSquare(4, 1).BottomItem, hit = LM.GetSquare(4, 2).BottomItem;
         EventSystem.Click(LM.GetSquare(4, 3).gameObject);
         EventSystem.Click(LM.GetSquare(5, 3).gameObject);

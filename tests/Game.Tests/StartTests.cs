@@ -7,7 +7,7 @@ public class StartTests
     [Fact]
     public void StartShowsMainPageWithStartingCoins()
     {
-        Assert.NotNull(GameFixture.Find("NormalRoot/GameMainPage(Clone)"));
+        GameFixture.Find("NormalRoot/GameMainPage(Clone)");
         Assert.Equal(AppConst.CoinCount.ToString(), GameFixture.BootCoinsText);
         Assert.Empty(GameFixture.BootErrors);
     }

@@ -104,11 +104,6 @@ namespace PribeZa.UI
             if (page.gameObject == null)
             {
                 GameObject prefab = delegateSyncLoadUI("UI/" + name) as GameObject;
-                if (prefab == null)
-                {
-                    Debug.LogError("page view not found: UI/" + name);
-                    return;
-                }
                 GameObject go = Object.Instantiate(prefab, GetRoot(page.type));
                 page.gameObject = go;
                 page.transform = go.transform;
@@ -122,13 +117,14 @@ namespace PribeZa.UI
         {
             TTUIPage page;
             if (allPages.TryGetValue(typeof(T).Name, out page))
+            {
                 ClosePage(page);
+            }
         }
 
         public static void ClosePage(TTUIPage target)
         {
-            if (target != null && target.gameObject != null)
-                target.Hide();
+            target.Hide();
         }
 
         static Transform GetRoot(UIType type)
