@@ -49,11 +49,9 @@ namespace UnityEngine
     public static class SDKBridge
     {
         // The bridge's own message ids (a mirror of the game's SDK.SDK_ID table, as the Java side keeps one).
-        private const int SHOW_VIDEOAD = 1, HIDE_VIDEOAD = 2, NATIVE_HOME = 3, SHOW_VIDEO = 4, Event_VIDEO_FINISHED = 5;
+        private const int SHOW_VIDEO = 4, Event_VIDEO_FINISHED = 5;
         private const int START_LOADING_GPGS_LEADERBOARD = 6, READ_LEADERBOARD_PLAYER_CENTERED = 7, READ_LEADERBOARD_TOP_SCORES = 8;
-        private const int LOGIN_FAILED = 9, SET_HOME_SHOW_INTERSTITIAL = 10, ONEXITGAME = 11, SHOW_TOP_BANNER = 12, HIDE_BANNER = 13;
-        private const int ShowSquareAd = 14, HideSquareAd = 15, Request_Native = 16, Native_Close = 17, LEVEL_COMPLETE = 23;
-        private const int PURCHASE = 39, PURCHASE_SUCCEEDED = 40, PURCHASE_FAILED = 41, PAY_STATISTICS = 43;
+        private const int PURCHASE = 39, PURCHASE_SUCCEEDED = 40, PURCHASE_FAILED = 41;
         private const int VideoReward = 20;
 
         private static readonly List<KeyValuePair<int, string>> s_Answers = new List<KeyValuePair<int, string>>();

@@ -233,20 +233,6 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
             new ValueTweener<int>(null, () => getter(), v => setter(v), endValue, duration, (a, b, k) => (int)Math.Round(a + (b - a) * (double)k));
 
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int count = 0;
-            foreach (Tween tween in s_Tweens.ToArray())
-            {
-                if (!tween.killed && !tween.nested && Equals(tween.target, targetOrId))
-                {
-                    tween.Kill(complete);
-                    count++;
-                }
-            }
-            return count;
-        }
-
         internal static void Add(Tween tween)
         {
             if (!s_Hooked)
@@ -333,9 +319,6 @@ namespace DG.Tweening
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             DOTween.Vector(target, () => target.position, v => target.position = v, endValue, duration);
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
-            DOTween.Vector(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
 
         public static Tweener DOFade(this Material target, float endValue, string property, float duration)
         {

@@ -24,34 +24,19 @@ namespace Facebook.Unity
         DELETE
     }
 
-    public interface IResult
-    {
-        string RawResult { get; }
-        string Error { get; }
-        bool Cancelled { get; }
-    }
-
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
-
-    public interface IShareResult : IResult { }
-    public interface IAppRequestResult : IResult { }
-    public interface IGraphResult : IResult { }
+    public interface ILoginResult { }
+    public interface IShareResult { }
+    public interface IAppRequestResult { }
+    public interface IGraphResult { }
 
     internal sealed class Result : ILoginResult, IShareResult, IAppRequestResult, IGraphResult
     {
-        internal Result(IDictionary<string, object> answer, AccessToken token = null)
+        internal Result(IDictionary<string, object> answer)
         {
             RawResult = Json.Serialize(answer);
-            AccessToken = token;
         }
 
         public string RawResult { get; private set; }
-        public string Error => null;
-        public bool Cancelled => false;
-        public AccessToken AccessToken { get; private set; }
 
         public override string ToString() => RawResult;
     }
@@ -143,7 +128,7 @@ namespace Facebook.Unity
             {
                 { "permissions", asked }, { "granted_permissions", token.Permissions },
                 { "user_id", UserId }, { "access_token", token.TokenString }
-            }, token));
+            }));
         }
 
         private static string NextId() => (++s_Requests).ToString(CultureInfo.InvariantCulture);

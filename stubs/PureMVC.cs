@@ -11,8 +11,7 @@ namespace PureMVC.Interfaces
     public interface IMessage
     {
         string Name { get; }
-        object Body { get; set; }
-        string Type { get; set; }
+        object Body { get; }
     }
 
     public interface IView
@@ -25,16 +24,14 @@ namespace PureMVC.Patterns
 {
     public class Message : IMessage
     {
-        public Message(string name, object body = null, string type = null)
+        public Message(string name, object body = null)
         {
             Name = name;
             Body = body;
-            Type = type;
         }
 
         public string Name { get; private set; }
-        public object Body { get; set; }
-        public string Type { get; set; }
+        public object Body { get; private set; }
 
         public override string ToString() => "Message " + Name + " (" + (Body ?? "null") + ")";
     }

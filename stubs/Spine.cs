@@ -120,7 +120,6 @@ namespace Spine.Unity
         public Skeleton skeleton
         {
             get { return m_Skeleton ?? (m_Skeleton = new Skeleton()); }
-            set { m_Skeleton = value; }
         }
     }
 

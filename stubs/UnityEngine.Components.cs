@@ -12,29 +12,23 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset(string text) { this.text = text; bytes = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] data)
         {
-            bytes = data;
             text = new StreamReader(new MemoryStream(data), Encoding.UTF8, true).ReadToEnd();
         }
         public string text { get; }
-        public byte[] bytes { get; }
     }
 
     public class Sprite : Object
     {
-        public Rect rect { get; internal set; } = new Rect(0, 0, 1, 1);
+        public Rect rect { get; } = new Rect(0, 0, 1, 1);
     }
 
     public sealed class Texture2D : Object
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
-        public int width { get; }
-        public int height { get; }
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void Apply() { }
     }
 
     public static class ImageConversion
@@ -52,8 +46,6 @@ namespace UnityEngine
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         internal Material() { }
-        public Material(Material source) { colors = new Dictionary<string, Color>(source.colors); }
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : Color.white; }
         public void SetColor(string name, Color value) { colors[name] = value; }
     }
@@ -62,8 +54,7 @@ namespace UnityEngine
     {
         Material mat;
 
-        public bool enabled { get; set; } = true;
-        public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
+        public Material material { get { return mat ?? (mat = new Material()); } }
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -88,27 +79,17 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public readonly List<string> Triggers = new List<string>();
-        public readonly List<string> Played = new List<string>();
         public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
         public void SetTrigger(string name) { Triggers.Add(name); Values[name] = true; }
-        public void ResetTrigger(string name) { Values[name] = false; }
         public void SetBool(string name, bool value) { Values[name] = value; }
-        public bool GetBool(string name) { return Values.TryGetValue(name, out object v) && v is bool b && b; }
-        public void SetInteger(string name, int value) { Values[name] = value; }
-        public void SetFloat(string name, float value) { Values[name] = value; }
-        public void Play(string stateName) { Played.Add(stateName); }
     }
 
-    // A clip "plays" for one second of simulated time (no clip lengths here).
     public sealed class Animation : Behaviour
     {
         public int PlayCount;
-        double playedAt = double.NegativeInfinity;
 
-        public bool Play() { PlayCount++; playedAt = Player.now; return true; }
-        public bool Play(string animation) { return Play(); }
-        public bool isPlaying { get { return Player.now - playedAt < 1.0; } }
+        public bool Play() { PlayCount++; return true; }
     }
 
     public sealed class Camera : Behaviour
@@ -122,8 +103,6 @@ namespace UnityEngine
                 return all.FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")) ?? all.FirstOrDefault();
             }
         }
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -133,14 +112,10 @@ namespace UnityEngine
         public bool blocksRaycasts { get; set; } = true;
     }
 
-    public sealed class Canvas : Behaviour { }
-
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
@@ -158,8 +133,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor { get { return false; } }
-        public static void Quit() { Debug.Log("Application.Quit"); }
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
     }
 
     public static class Screen
@@ -188,7 +161,7 @@ namespace UnityEngine
                     foreach (JProperty p in JObject.Parse(File.ReadAllText(f)).Properties())
                     {
                         JTokenType t = p.Value.Type;
-                        data[p.Name] = t == JTokenType.Integer ? (int)p.Value : t == JTokenType.Float ? (float)p.Value : (object)(string)p.Value;
+                        data[p.Name] = t == JTokenType.Integer ? (int)p.Value : (object)(string)p.Value;
                     }
                 }
                 catch (Exception e)
@@ -203,14 +176,10 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) { return Data.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static bool HasKey(string key) { return Data.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
             Dictionary<string, object> d = Data;

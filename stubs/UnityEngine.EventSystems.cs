@@ -18,11 +18,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) { }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
     }
 
     public struct RaycastResult
@@ -92,7 +88,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current
         {
             get { return made != null ? made : made = new GameObject("EventSystem").AddComponent<EventSystem>(); }
-            set { made = value; }
         }
 
         // The pointer's object and its active ancestors that handle any event, nearest first.
@@ -120,13 +115,11 @@ namespace UnityEngine.EventSystems
             return true;
         }
 
-        static PointerEventData Pointer(GameObject go, Vector2 position)
+        static PointerEventData Pointer(GameObject go)
         {
             return new PointerEventData(current)
             {
-                position = position,
-                pointerCurrentRaycast = new RaycastResult { gameObject = go },
-                pointerPress = go
+                pointerCurrentRaycast = new RaycastResult { gameObject = go }
             };
         }
 
@@ -134,7 +127,7 @@ namespace UnityEngine.EventSystems
         public static void Click(GameObject go)
         {
             if (!Hit(go)) return;
-            PointerEventData data = Pointer(go, go.transform.position);
+            PointerEventData data = Pointer(go);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
             if (Hit(go)) ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
@@ -145,12 +138,10 @@ namespace UnityEngine.EventSystems
         {
             if (!Hit(go)) return;
             Input.mousePosition = from;
-            PointerEventData data = Pointer(go, from);
+            PointerEventData data = Pointer(go);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             Input.mousePosition = to;
-            data.position = to;
-            data.delta = to - from;
-            data.pointerDrag = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
         }
     }

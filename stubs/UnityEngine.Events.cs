@@ -9,7 +9,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
     {
@@ -18,8 +17,6 @@ namespace UnityEngine.Events
         // Unity's persistent calls (set in a scene, here in a view): a public method on a component
         // with its fixed arguments; they run before the runtime listeners.
         internal readonly List<(Object target, MethodInfo method, object[] args)> persistent = new List<(Object, MethodInfo, object[])>();
-
-        public void RemoveAllListeners() { calls.Clear(); }
 
         protected void InvokePersistent()
         {
@@ -46,10 +43,5 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0) { InvokePersistent(); foreach (Delegate d in calls.ToArray()) ((UnityAction<T0>)d)(arg0); }
     }
 
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { calls.Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { InvokePersistent(); foreach (Delegate d in calls.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
-    }
+    public class UnityEvent<T0, T1> : UnityEventBase { }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-        public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string Root { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path) { return (Object)Load<GameObject>(path) ?? Load<TextAsset>(path); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }

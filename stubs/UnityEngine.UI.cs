@@ -7,25 +7,20 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
     public class Text : Graphic
     {
         public virtual string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : Graphic
     {
         Sprite over;
-        float fill = 1f;
 
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get { return over != null ? over : sprite; } set { over = value; } }
-        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         public void SetNativeSize() { }
     }
 
@@ -71,18 +66,14 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        float val, sz = 0.2f;
+        float val;
 
         public float value { get { return val; } set { val = Mathf.Clamp01(value); } }
-        public float size { get { return sz; } set { sz = Mathf.Clamp01(value); } }
     }
 
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
     }
 

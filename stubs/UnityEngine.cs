@@ -32,7 +32,6 @@ namespace UnityEngine
                 Player.doomed.Add((obj, Player.now + t));
             }
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
         public static void DontDestroyOnLoad(Object target) { }
         internal virtual void DestroyNow() { destroyed = true; }
         internal Object Clone() { return (Object)MemberwiseClone(); }
@@ -48,15 +47,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
-        public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
         internal virtual void Teardown(bool wasActive) { destroyed = true; }
         internal override void DestroyNow()
@@ -124,7 +116,6 @@ namespace UnityEngine
             Sleep(true);
             if (awoken) Messages.Call(this, "OnDestroy");
             Player.live.Remove(this);
-            Player.invokes.RemoveAll(i => i.mb == this);
             destroyed = true;
         }
 
@@ -140,15 +131,9 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Player.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true;
-        }
-        public void Invoke(string methodName, float time) { Player.invokes.Add((this, methodName, Player.now + time)); }
-        public void CancelInvoke(string methodName = null)
-        {
-            Player.invokes.RemoveAll(i => i.mb == this && (methodName == null || i.name == methodName));
         }
     }
 
@@ -159,7 +144,6 @@ namespace UnityEngine
         [NonSerialized] internal bool asset;   // part of a prefab asset (or a copy being made): out of the scene
         internal bool active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool asset)
         {
@@ -223,7 +207,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
@@ -237,15 +220,6 @@ namespace UnityEngine
             {
                 if (includeInactive || child.go.active) child.go.Collect(list, includeInactive);
             }
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.up)
-            {
-                T c = t.go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         // Calls the method by name (public or not, base classes included) on every behaviour here.
@@ -301,30 +275,22 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform up;
         [NonSerialized] internal readonly List<Transform> kids = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get; set; }
         public Vector3 position
         {
             get { return up == null ? localPosition : up.position + localPosition; }
             set { localPosition = up == null ? value : value - up.position; }
         }
-        public Vector3 eulerAngles
-        {
-            get { return up == null ? localEulerAngles : up.eulerAngles + localEulerAngles; }
-            set { localEulerAngles = up == null ? value : value - up.eulerAngles; }
-        }
 
-        public Transform parent { get { return up; } set { SetParent(value); } }
-        public Transform root { get { return up == null ? this : up.root; } }
+        public Transform parent { get { return up; } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index) { return kids[index]; }
-        public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -352,7 +318,6 @@ namespace UnityEngine
         List<Transform> Siblings() { return up != null ? up.kids : GameObject.roots.Select(g => g.transform).ToList(); }
         public int GetSiblingIndex() { return Siblings().IndexOf(this); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetSiblingIndex(int index)
         {
             if (up == null)
@@ -391,7 +356,6 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
         public Vector2 sizeDelta { get; set; }
-        public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
     }
 
     // Messages found by name through reflection: public or private, the most derived one wins.
@@ -520,7 +484,6 @@ namespace UnityEngine
         internal static int frames;
         internal static readonly List<MonoBehaviour> live = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<(MonoBehaviour mb, string name, double at)> invokes = new List<(MonoBehaviour, string, double)>();
         internal static readonly List<(Object obj, double at)> doomed = new List<(Object, double)>();
         static readonly List<Action> updaters = new List<Action>();
 
@@ -557,11 +520,6 @@ namespace UnityEngine
                 else if (c.Ready) c.Step();
             }
             coroutines.RemoveAll(c => c.done);
-            foreach (var i in invokes.Where(i => i.at <= now + 1e-6).ToList())
-            {
-                invokes.Remove(i);
-                if (!i.mb.destroyed) Messages.Call(i.mb, i.name);
-            }
             foreach (Action a in updaters.ToArray())
             {
                 try { a(); }
@@ -580,10 +538,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get { return (float)Player.now; } }
         public static float deltaTime { get { return (float)(Player.Step * timeScale); } }
-        public static float unscaledTime { get { return (float)Player.unscaledNow; } }
-        public static float unscaledDeltaTime { get { return (float)Player.Step; } }
         public static int frameCount { get { return Player.frames; } }
         public static float timeScale { get; set; } = 1f;
     }
@@ -591,16 +546,13 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> nextKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
-        static readonly HashSet<int> nextButtons = new HashSet<int>(), buttons = new HashSet<int>(), released = new HashSet<int>();
+        static readonly HashSet<int> nextButtons = new HashSet<int>(), buttons = new HashSet<int>();
 
         public static Vector3 mousePosition { get; set; }
         public static void SetKeyDown(KeyCode k) { nextKeys.Add(k); }
         public static void SetMouseButtonDown(int b) { nextButtons.Add(b); }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButtonDown(int button) { return buttons.Contains(button); }
-        public static bool GetMouseButton(int button) { return buttons.Contains(button); }
-        public static bool GetMouseButtonUp(int button) { return released.Contains(button); }
 
         internal static void BeginFrame()
         {
@@ -612,8 +564,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             keys.Clear();
-            released.Clear();
-            released.UnionWith(buttons);
             buttons.Clear();
         }
     }
@@ -642,18 +592,12 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().FullName + ": " + exception.Message); }
         public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
