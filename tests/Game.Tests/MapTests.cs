@@ -70,7 +70,7 @@ public class MapTests
         Assert.Equal(InitScript.GetCoinsCount().ToString(), Text(Grid + "TopBarPage/Frame/Button-coins/Text"));
         InitScript.LevelComplete(new LevelCompleteData { level = 5, starCount = 3, score = 100 });
         Assert.Equal("12/30", Text(Grid + "Button-box/Text"));
-        Assert.Equal("12/21", Text(Grid + "TopBarPage/Frame/Button-stars/Text"));
+        Assert.Equal("12/120", Text(Grid + "TopBarPage/Frame/Button-stars/Text"));
         Assert.True(StarsShown(5) == 3 && Interactable(Lv(6)));
         GameFixture.Home();
     }

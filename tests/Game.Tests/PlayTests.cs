@@ -170,6 +170,58 @@ public class PlayTests
     }
 
     [Fact]
+    public void LevelEightStartsFromTheGridOnceSevenIsWon()
+    {
+        int level = InitScript.CurrentLevel;
+        InitScript.CurrentLevel = 7;
+        PlayerPrefs.SetInt(InitScript.CURRENT_LEVEL, 7);
+        PlayerPrefs.SetInt(InitScript.FIRST_PLAY, 1);
+        LevelData seven = GameFixture.Level(7);
+        seven.targetList.RemoveRange(1, 2);
+        seven.targetList[0].count = 3;
+        GameFixture.Play(seven, 3);
+        while (LM.GameState == GameState.PLAYING) MoveOnce();
+        Assert.Equal(GameState.WIN, LM.GameState);
+        Assert.Equal(8, InitScript.GetCurrentLevel());
+
+        GameFixture.Home();
+        GameFixture.Click("NormalRoot/GameMainPage(Clone)/MiddlePanel/Pages/Home/Scroll View/Viewport/Content/Level/Button");
+        GameFixture.Click("NormalRoot/SmallLevelPage(Clone)/Scroll View/Viewport/Content/level8/level");
+        GameFixture.Click("PopUpRoot/GiftPage(Clone)/Button-play");
+        Assert.Equal(8, LM.data.level);
+        Assert.Equal(LM.data.maxRows * LM.data.maxCols, LM.GetAllSquares().Count);
+        GameFixture.Find("NormalRoot/TargetPage(Clone)/frame/targets/target1");
+        GameFixture.Click("NormalRoot/TargetPage(Clone)/Trigger");
+        MoveOnce();
+        Assert.Equal(LM.data.moves - 1, LM.gameData.remainStep);
+        InitScript.CurrentLevel = level;
+        PlayerPrefs.SetInt(InitScript.CURRENT_LEVEL, level);
+    }
+
+    [Fact]
+    public void ColorfulCandySwappedWithAFruitTakesThatColour()
+    {
+        LevelData data = GameFixture.Level(4);
+        data.middleItems = new BaseItemData[64];
+        for (int i = 0; i < 64; i++) data.middleItems[i] = new BaseItemData(ItemType.Base, (i / 8 + 3 * (i % 8)) % 5);
+        data.middleItems[0] = new BaseItemData(ItemType.Colorful);
+        GameFixture.Play(data, 1);
+        int greens = LM.GetAllSquares().FindAll(sq => sq.MiddleItem.baseData.id == ItemType.Base && sq.MiddleItem.baseData.color == 3).Count;
+        int candies = InitScript.GetItemDestroyCount(ItemDestroyData.GetKey(ItemType.Colorful, 0));
+        int destroyed = InitScript.GetItemDestroyCount(ItemDestroyData.GetKey(ItemType.Base, 3));
+        EventSystem.Click(LM.GetSquare(0, 0).gameObject);
+        EventSystem.Click(LM.GetSquare(0, 1).gameObject);
+        Player.Run(0.25f);
+        Assert.All(LM.GetAllSquares(), sq => Assert.True(sq.MiddleItem == null || sq.MiddleItem.baseData.id == ItemType.Base && sq.MiddleItem.baseData.color != 3));
+        Assert.Null(LM.GetSquare(0, 1).MiddleItem);
+        Settle();
+        Assert.Equal(24, LM.gameData.remainStep);
+        Assert.Equal(candies + 1, InitScript.GetItemDestroyCount(ItemDestroyData.GetKey(ItemType.Colorful, 0)));
+        Assert.True(InitScript.GetItemDestroyCount(ItemDestroyData.GetKey(ItemType.Base, 3)) >= destroyed + greens);
+        Assert.Equal(0, LM.gameData.targetCount[0]);
+    }
+
+    [Fact]
     public void OutOfMovesFailsToTheLevelGrid()
     {
         LevelData data = GameFixture.Level(2);
