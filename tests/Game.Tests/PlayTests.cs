@@ -14,10 +14,17 @@ public class PlayTests
 {
     static LevelManager LM { get { return LevelManager.Instance; } }
 
+    /// <summary>
+    /// The board's fruit colours; any other piece gets a number of its own, so it makes no line.
+    /// </summary>
     static int[,] Colors()
     {
         int[,] g = new int[LM.data.maxRows, LM.data.maxCols];
-        foreach (Square sq in LM.GetAllSquares()) g[sq.row, sq.col] = sq.MiddleItem.baseData.color;
+        foreach (Square sq in LM.GetAllSquares())
+        {
+            BaseItemData d = sq.MiddleItem.baseData;
+            g[sq.row, sq.col] = d.id == ItemType.Base ? d.color : -1 - sq.row * LM.data.maxCols - sq.col;
+        }
         return g;
     }
 
