@@ -192,6 +192,7 @@ public class FBAgent : MonoBehaviour
         var wwwForm = new WWWForm();
         // EncodeToJPG reads the CPU-side pixels, so no Apply is needed before encoding.
         wwwForm.AddBinaryData("image", tex.EncodeToJPG(), "screenShot.jpg");
+        Destroy(tex);
         wwwForm.AddField("caption", "老子就是吊，老子就是狂，快来和老子一起玩", System.Text.Encoding.UTF8);
         FB.API("/me/photos", HttpMethod.POST, ShareScreenshotCallback, wwwForm);
     }
@@ -207,6 +208,6 @@ public class FBAgent : MonoBehaviour
     }
 	public void  GetPulishAction(){
 		// The result goes to OnLoginComplete, so onLogin fires here too.
-		FB.LogInWithPublishPermissions (new List<string>{}, OnLoginComplete);
+		FB.LogInWithPublishPermissions (new List<string>{FBPermissions.publish_actions}, OnLoginComplete);
 	}
 }

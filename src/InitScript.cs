@@ -68,7 +68,7 @@ public static class InitScript
     public static void Init()
     {
         // -1 marks "never launched". FIRST_LAUNCH is set to 1 here, so this block runs only once
-        // per install.
+        // per install; every later launch sets it to 0.
         int first = PlayerPrefs.GetInt(FIRST_LAUNCH, -1);
         if (first < 0)
         {
@@ -92,6 +92,10 @@ public static class InitScript
                 PlayerPrefs.SetInt(PropType.CROSS + "count", 99);
                 PlayerPrefs.SetInt(PropType.COLORFUL + "count", 99);
             }
+        }
+        else
+        {
+            PlayerPrefs.SetInt(FIRST_LAUNCH, 0);
         }
 
         SDKMgr = AppFacade.Instance.GetManager<SDKManager>("SDKManager");
@@ -205,15 +209,14 @@ public static class InitScript
     public static bool GetUIGuideMask(string name)
     {
         string storeKey = string.Format("[{0}][{1}]", UI_GUIDE_DONE, name);
-        // Both members read and write the key string.Empty and ignore storeKey. Only "YES" counts
-        // as done.
-        return PlayerPrefs.GetString(string.Empty, string.Empty).Equals("YES");
+        // Only "YES" counts as done.
+        return PlayerPrefs.GetString(storeKey, string.Empty).Equals("YES");
     }
 
     public static void SetUIGuideMask(string name, bool flag)
     {
         string storeKey = string.Format("[{0}][{1}]", UI_GUIDE_DONE, name);
-        PlayerPrefs.SetString(string.Empty, "YES");
+        PlayerPrefs.SetString(storeKey, flag ? "YES" : "NO");
     }
     #endregion
 
@@ -333,8 +336,7 @@ public static class InitScript
 
     public static bool IsFirstLaunch()
     {
-        // Init writes FIRST_LAUNCH as 1 on the very first run, so this returns true after Init
-        // whatever the launch count.
+        // Init writes FIRST_LAUNCH as 1 on the very first run and 0 on each later one.
         return PlayerPrefs.GetInt(FIRST_LAUNCH, 0) == 0 ? false : true;
     }
 

@@ -30,8 +30,8 @@ public class JEventListener : EventTrigger
         {
             var recGo = result[i].gameObject;
             // Skips the object that already got the drag through the normal event flow, so it is
-            // not handled twice.
-            if (recGo != go)
+            // not handled twice, and this object, so the drag is not sent back to itself.
+            if (recGo != go && recGo != gameObject)
             {
                 ExecuteEvents.Execute<T>(recGo, eventData, functor);
             }

@@ -150,16 +150,16 @@ public class LevelGuideManager : MonoBehaviour
         Debug.Log("start pos:" + posStart.ToString());
         Debug.Log("end pos:" + posEnd.ToString());
 
-        // Stops the previous loop before starting a new one; the tween is only paused, not killed.
+        // Kills the previous loop before starting a new one.
         if(fingerMove != null)
         {
-            fingerMove.Pause();
+            fingerMove.Kill();
             fingerMove = null;
         }
         
         fingerObj.transform.position = posStart; 
 
-        // A loop count of -1 repeats the move until it is paused.
+        // A loop count of -1 repeats the move until it is killed.
         fingerMove = fingerObj.transform.DOMove(posEnd, 1.25f).SetLoops(-1);
     }
 
@@ -183,7 +183,7 @@ public class LevelGuideManager : MonoBehaviour
 
             if (fingerMove != null)
             {
-                fingerMove.Pause();
+                fingerMove.Kill();
                 fingerMove = null;
             }
 
@@ -193,7 +193,7 @@ public class LevelGuideManager : MonoBehaviour
             for(int i = 0; i < inputSqaures.Count; i++)
             {
                 Square square = inputSqaures[i];
-                if(square.MiddleItem != null)
+                if(square != null && square.MiddleItem != null)
                 {
                     square.MiddleItem.StopTips();
                 }

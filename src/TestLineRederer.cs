@@ -41,6 +41,7 @@ public class TestLineRederer : MonoBehaviour
         // The control points sit one unit above each end, so the curve arcs upward.
         Bezier bezier = new Bezier(start, start + Vector3.up, end + Vector3.up, end);
         lineRenderer.positionCount = 0;
+        lineRenderer.material.DOKill();
         lineRenderer.material.SetColor("_TintColor", color);
 
         int time = 0;

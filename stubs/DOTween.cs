@@ -243,6 +243,18 @@ namespace DG.Tweening
             s_Tweens.Add(tween);
         }
 
+        // Kills every tween on the target.
+        internal static void Kill(object target)
+        {
+            foreach (Tween tween in s_Tweens)
+            {
+                if (ReferenceEquals(tween.target, target))
+                {
+                    tween.killed = true;
+                }
+            }
+        }
+
         internal static Tweener Float(object target, Func<float> get, Action<float> set, float to, float duration) =>
             new ValueTweener<float>(target, get, set, to, duration, (a, b, k) => a + (b - a) * k);
         internal static Tweener Vector(object target, Func<Vector3> get, Action<Vector3> set, Vector3 to, float duration) =>
@@ -319,6 +331,8 @@ namespace DG.Tweening
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             DOTween.Vector(target, () => target.position, v => target.position = v, endValue, duration);
+
+        public static void DOKill(this Material target) => DOTween.Kill(target);
 
         public static Tweener DOFade(this Material target, float endValue, string property, float duration)
         {

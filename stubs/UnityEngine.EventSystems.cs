@@ -48,14 +48,19 @@ namespace UnityEngine.EventSystems
             return go.components.Where(c => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled));
         }
 
-        // Sends the event to every active handler on the object (a handler already busy with it is skipped).
+        // Sends the event to every active handler on the object. A handler already busy with it is
+        // skipped and logged: in Unity, sending an event back to its own handler recurses without end.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null) return false;
             List<Component> handlers = Handlers<T>(target).ToList();
             foreach (Component c in handlers)
             {
-                if (!running.Add((c, typeof(T)))) continue;
+                if (!running.Add((c, typeof(T))))
+                {
+                    Debug.LogError(c.GetType().Name + " got " + typeof(T).Name + " again while handling it");
+                    continue;
+                }
                 try { functor((T)(object)c, eventData); }
                 catch (Exception e) { Messages.Fail(c.GetType().Name + ".On" + typeof(T).Name.Substring(1).Replace("Handler", ""), e); }
                 finally { running.Remove((c, typeof(T))); }

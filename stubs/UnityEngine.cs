@@ -131,6 +131,7 @@ namespace UnityEngine
             c.Step();
             return c;
         }
+        public void StopCoroutine(Coroutine routine) { routine.done = true; }
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in Player.coroutines) if (ReferenceEquals(c.owner, this)) c.done = true;

@@ -74,7 +74,7 @@ namespace FruitGarden
                 tvalue += scale;
             }
 
-            mNeedMove = true;
+            ScrollToIndex(Mathf.FloorToInt(tvalue / scale));
             mMoveSpeed = 0;
         }
 

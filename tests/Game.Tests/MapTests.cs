@@ -127,7 +127,7 @@ public class MapTests
     public void GuideLeadsToTheChapterThenTheCurrentLevelOnlyOnce()
     {
         PlayerPrefs.SetInt(InitScript.LAUNCH_TIME, 2);
-        PlayerPrefs.DeleteKey(string.Empty); // where the guide mask is kept
+        InitScript.SetUIGuideMask("BigLevelToSmallLevel", false);
         PlayerPrefs.SetInt(InitScript.CURRENT_LEVEL, 3);
         PlayerPrefs.SetInt(InitScript.FIRST_PLAY, 1);
         try
@@ -135,6 +135,7 @@ public class MapTests
             GameFixture.Home();
             Assert.False(UIGuideManager.main.IsFinish);
             Assert.True(InitScript.GetUIGuideMask("BigLevelToSmallLevel"));
+            Assert.False(InitScript.GetUIGuideMask("SmallLevelToGame"));
             GameFixture.Find(Chapter + "/Finger(Clone)");
             GameFixture.Click(Chapter);
             Assert.False(Shown(Chapter + "/Finger(Clone)"));
@@ -158,7 +159,7 @@ public class MapTests
     [Fact]
     public void GuideWaitsForSecondLaunchAndALevelBelow40()
     {
-        PlayerPrefs.DeleteKey(string.Empty);
+        InitScript.SetUIGuideMask("BigLevelToSmallLevel", false);
         PlayerPrefs.SetInt(InitScript.LAUNCH_TIME, 1);
         GameFixture.Home();
         Assert.True(UIGuideManager.main.IsFinish);

@@ -284,6 +284,7 @@ public class PhoneTests
         fb.GetUserFriends();
         fb.ShareScreenshot();
         fb.GetPulishAction();
+        Assert.Contains("publish_actions", Facebook.Unity.AccessToken.CurrentAccessToken.Permissions);
         foreach (string answer in new[] { "app_non_users", "example-game-page", "app_users", "/me/friends", "/me/photos", "Login Succeed." })
             Assert.Contains(Logs, l => l.StartsWith("[FBLog]") && l.Contains(answer));
 

@@ -302,6 +302,13 @@ public class PlayTests
         Assert.Equal(11, LM.gameData.remainStep);
         Assert.Null(GameObject.Find("PopUpRoot/GuidePage(Clone)"));
         Assert.All(LM.GetAllSquares(), sq => Assert.True(sq.Interactable && sq.gameObject.layer == 0));
+
+        LevelData data = GameFixture.Level(1);
+        data.guideDataList[0].inputPoints.Add(new Point(6, 0));
+        GameFixture.Play(data, 1);
+        Swap(LM.GetSquare(3, 2), LM.GetSquare(3, 3));
+        Assert.False(LevelGuideManager.Instance.guideing);
+        Assert.All(LM.GetAllSquares(), sq => Assert.True(sq.Interactable));
     }
 
     [Fact]

@@ -154,14 +154,16 @@ public class RestTests
         int backDrags = 0, frontDrags = 0;
         EventTrigger.Entry entry = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
         entry.callback.AddListener(d => backDrags++);
-        back.AddComponent<EventTrigger>().triggers.Add(entry);
+        back.AddComponent<JEventListener>().triggers.Add(entry);
         entry = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
         entry.callback.AddListener(d => frontDrags++);
         front.AddComponent<JEventListener>().triggers.Add(entry);
+        int errors = GameFixture.Errors.Count;
 
         EventSystem.Drag(front, Vector3.zero, new Vector3(50, 0, 0));
         Assert.Equal(1, frontDrags);
         Assert.Equal(1, backDrags);
+        Assert.Equal(errors, GameFixture.Errors.Count);
         UnityEngine.Object.Destroy(back);
     }
 
@@ -246,19 +248,27 @@ public class RestTests
         LineRenderer line = go.AddComponent<LineRenderer>();
         go.AddComponent<TestLineRederer>();
         Player.Frame();
-        foreach (Vector3 at in new[] { new Vector3(100, 100, 0), new Vector3(400, 100, 0) })
+        void TwoClicks()
         {
-            Input.mousePosition = at;
-            Input.SetMouseButtonDown(0);
-            Player.Frame();
+            foreach (Vector3 at in new[] { new Vector3(100, 100, 0), new Vector3(400, 100, 0) })
+            {
+                Input.mousePosition = at;
+                Input.SetMouseButtonDown(0);
+                Player.Frame();
+            }
         }
+        TwoClicks();
 
         Player.Run(1.1f);
         Assert.Equal(31, line.positionCount);
         Assert.True(line.GetPosition(0) == new Vector3(1, 1, 0));
         Assert.True(line.GetPosition(15) == new Vector3(2.5f, 1.75f, 0));
         Assert.True(line.GetPosition(30) == new Vector3(4, 1, 0));
-        Player.Run(1.1f);
+        Player.Run(0.3f);
+        TwoClicks();
+        Player.Run(0.8f);
+        Assert.Equal(1f, line.material.GetColor("_TintColor").a, 2);
+        Player.Run(1.5f);
         Assert.Equal(0f, line.material.GetColor("_TintColor").a, 2);
         UnityEngine.Object.Destroy(go);
     }

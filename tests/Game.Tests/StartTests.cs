@@ -10,5 +10,8 @@ public class StartTests
         GameFixture.Find("NormalRoot/GameMainPage(Clone)");
         Assert.Equal(AppConst.CoinCount.ToString(), GameFixture.BootCoinsText);
         Assert.Empty(GameFixture.BootErrors);
+        Assert.True(InitScript.IsFirstLaunch());
+        InitScript.Init();
+        Assert.False(InitScript.IsFirstLaunch());
     }
 }

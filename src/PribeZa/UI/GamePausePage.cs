@@ -61,6 +61,7 @@ namespace PribeZa.UI
         }
 
         private bool tweenFinish = false;
+        private Coroutine tweenFinishCor;
 
         public override void Awake(GameObject go)
         {
@@ -201,7 +202,7 @@ namespace PribeZa.UI
             Refresh();
             // tweenFinish turns true 0.25 s after Active; the coroutine runs on the SDK manager's
             // host, not on this page.
-            m_SDKMgr.StartCoroutine(TweenFinishedCor());
+            tweenFinishCor = m_SDKMgr.StartCoroutine(TweenFinishedCor());
         }
 
         IEnumerator TweenFinishedCor()
@@ -214,9 +215,10 @@ namespace PribeZa.UI
         {
             Debug.Log("Method [Hide] called!");
 
-            // Set true here as well, so the back-key gate is open once the page is hidden, even if
-            // the coroutine has not finished yet.
+            // Set true here as well, so the back-key gate is open once the page is hidden, and the
+            // coroutine is stopped so it can't open the gate early on the next showing.
             tweenFinish = true;
+            m_SDKMgr.StopCoroutine(tweenFinishCor);
             m_SDKMgr.CallSDK(new MsgInfo(MsgType.Native_Close, null));
 
 

@@ -521,6 +521,7 @@ namespace PribeZa.UI
             GlobalDelegate.OnPageHide.Invoke(this);
 
             GlobalDelegate.OnButtonClick();
+            ResetGuide();
             onHide(transform as RectTransform, () =>
             {
                 LevelManager.Instance.Retry();
@@ -530,13 +531,16 @@ namespace PribeZa.UI
 
         }
 
-        /// <summary>
-        /// There is no handling guard here, so repeated clicks can start more than one hide.
-        /// </summary>
         private void OnColseClick()
         {
+            if (handling)
+            {
+                return;
+            }
+            handling = true;
             GlobalDelegate.OnPageHide.Invoke(this);
             GlobalDelegate.OnButtonClick();
+            ResetGuide();
             onHide(transform as RectTransform, () =>
             {
 

@@ -85,9 +85,9 @@ namespace PribeZa.UI
 
         public void OnTriggerClick(BaseEventData data)
         {
-            // The sequence is paused before the game starts, so its OnComplete cannot later call
+            // The sequence is killed before the game starts, so its OnComplete cannot later call
             // ReadyStartGame a second time.
-            seq.Pause();
+            seq.Kill();
             LevelManager.Instance.ReadyStartGame();
             Hide();
         }
