@@ -177,12 +177,12 @@ public class EventManager : MonoBehaviour{
 
 	private sealed class Event{
 		private readonly object m_Sender;
-		private readonly BaseEventArgs m_EvnetArgs;
+		private readonly BaseEventArgs m_EventArgs;
 
 		public Event(object sender, BaseEventArgs e)
 		{
 			m_Sender = sender;
-			m_EvnetArgs = e;
+			m_EventArgs = e;
 		}
 
 		public object Sender
@@ -192,7 +192,7 @@ public class EventManager : MonoBehaviour{
 
 		public BaseEventArgs EventArgs
 		{
-			get{ return m_EvnetArgs; }
+			get{ return m_EventArgs; }
 		}
 	}
 }

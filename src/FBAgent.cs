@@ -60,7 +60,7 @@ public class FBAgent : MonoBehaviour
             FB.Init(OnInitComplete, OnHideUnity);
         }
     }
-    public bool IsLoginIn()
+    public bool IsLoggedIn()
     {
         return FB.IsLoggedIn;
     }
@@ -90,7 +90,7 @@ public class FBAgent : MonoBehaviour
         if (FB.IsInitialized)
         {
             // Define the permissions
-            var perms = new List<string>() { FBPermissions.email, FBPermissions.public_profile, FBPermissions.user_firends };
+            var perms = new List<string>() { FBPermissions.email, FBPermissions.public_profile, FBPermissions.user_friends };
             // When the SDK is not initialized, onLogin is never raised.
             FB.LogInWithReadPermissions(perms, OnLoginComplete);
         }
@@ -206,7 +206,7 @@ public class FBAgent : MonoBehaviour
     {
         Debug.Log("[FBLog]" + msg);
     }
-	public void  GetPulishAction(){
+	public void  GetPublishAction(){
 		// The result goes to OnLoginComplete, so onLogin fires here too.
 		FB.LogInWithPublishPermissions (new List<string>{FBPermissions.publish_actions}, OnLoginComplete);
 	}

@@ -5,6 +5,6 @@ public class FBPermissions
     /// <summary>
     /// The value, not the constant name, is what the SDK receives.
     /// </summary>
-    public const string user_firends = "user_friends";
+    public const string user_friends = "user_friends";
 	public const string publish_actions = "publish_actions";
 }

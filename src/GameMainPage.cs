@@ -28,7 +28,7 @@ public class GameMainPage : GamePage
 
     Button btn_settings;
     Button btn_freecoins;
-    Text tex_wathcVideoTimes;
+    Text tex_watchVideoTimes;
     Text tex_watchVideoRewardCoins;
     Button btn_watchVideo;
     Transform btn_watchVideoTime;
@@ -99,7 +99,7 @@ public class GameMainPage : GamePage
         btn_watchVideo = transform.Find("MiddlePanel/Pages/Video/Frame/Button-watch").GetComponent<Button>();
         btn_watchVideoTime = transform.Find("MiddlePanel/Pages/Video/Frame/Button-remain");
 
-        tex_wathcVideoTimes = transform.Find("MiddlePanel/Pages/Video/Frame/remainTimes").GetComponent<Text>();
+        tex_watchVideoTimes = transform.Find("MiddlePanel/Pages/Video/Frame/remainTimes").GetComponent<Text>();
         tex_watchVideoRewardCoins = transform.Find("MiddlePanel/Pages/Video/Frame/content/Text").GetComponent<Text>();
         tex_watchVideoTime = btn_watchVideoTime.Find("Text").GetComponent<Text>();
 
@@ -212,7 +212,7 @@ public class GameMainPage : GamePage
     /// </summary>
     void RefreshFBObject()
     {
-        bool isLogin = FBAgent.main.IsLoginIn();
+        bool isLogin = FBAgent.main.IsLoggedIn();
         RefreshFBObject(isLogin);
     }
 
@@ -242,7 +242,7 @@ public class GameMainPage : GamePage
         tex_watchVideoRewardCoins.text = 20.ToString();
         int times = InitScript.GetFreeCoinsVideoTimesSomeday(DateTime.Now);
 
-        tex_wathcVideoTimes.text = string.Format("{0}/{1}", times, MAX_WATCH_TIMES);
+        tex_watchVideoTimes.text = string.Format("{0}/{1}", times, MAX_WATCH_TIMES);
 
         // The cap check comes first, so the cooldown timer is never shown after the last daily
         // view.

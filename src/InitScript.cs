@@ -125,7 +125,7 @@ public static class InitScript
         string storeKey = string.Format("[{0}][{1}]", HAS_GET_GAMEWIN_REWARD, level.ToString());
         return PlayerPrefs.GetInt(storeKey, 0) != 0;
     }
-    public static void SetHasGetGameWinRewrd(int level)
+    public static void SetHasGetGameWinReward(int level)
     {
         string storeKey = string.Format("[{0}][{1}]", HAS_GET_GAMEWIN_REWARD, level.ToString());
         PlayerPrefs.SetInt(storeKey, 1);
@@ -748,8 +748,8 @@ public static class InitScript
 
     public static void AddItemDestroyCount(string key, int count)
     {
-        int lastcout = GetItemDestroyCount(key);
-        PlayerPrefs.SetInt(string.Format("{0}:{1}", ITEM_DESTROY_COUNT, key), lastcout + count);
+        int lastCount = GetItemDestroyCount(key);
+        PlayerPrefs.SetInt(string.Format("{0}:{1}", ITEM_DESTROY_COUNT, key), lastCount + count);
     }
 
     public static int GetItemDestroyCount(string key)

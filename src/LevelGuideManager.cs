@@ -35,7 +35,7 @@ public class LevelGuideManager : MonoBehaviour
 
     private GameObject fingerObj;
 
-    public bool guideing { get; private set; }
+    public bool guiding { get; private set; }
 
     private Tweener fingerMove;
 
@@ -58,28 +58,28 @@ public class LevelGuideManager : MonoBehaviour
         guideCamera = guideCameraObj.GetComponent<Camera>();
     }
 
-    public void Init(List<LevelGuideData> guiDataList)
+    public void Init(List<LevelGuideData> guideDataList)
     {
         current = 0;
-        guideing = false;
-        this.guideDataList = guiDataList;
+        guiding = false;
+        this.guideDataList = guideDataList;
     }
 
     public bool CheckDoGuide()
     {
         // Returns false while a step is still showing, so a new step never starts on top of the
         // current one.
-        if(guideDataList == null || guideing)
+        if(guideDataList == null || guiding)
         {
             return false;
         }
 
         if(current < guideDataList.Count)
         {
-            guideing = true;
+            guiding = true;
             LevelGuideData guideData = guideDataList[current];
             List<Square> squares = FruitGarden.LevelManager.Instance.GetAllSquares();
-            List<Square> inputSqaures = GetSquares(guideData.inputPoints);
+            List<Square> inputSquares = GetSquares(guideData.inputPoints);
             List<Square> viewSquares = GetSquares(guideData.ViewPoints);
 
             fingerObj.SetActive(true);
@@ -92,7 +92,7 @@ public class LevelGuideManager : MonoBehaviour
             {
                 Square square = squares[i];
 
-                if(inputSqaures.Contains(square))
+                if(inputSquares.Contains(square))
                 {
                     square.Interactable = true;
 
@@ -114,11 +114,11 @@ public class LevelGuideManager : MonoBehaviour
 
             // The finger is animated only when a step has exactly two input squares, which reads
             // as a single swap.
-            if(inputSqaures.Count == 2)
+            if(inputSquares.Count == 2)
             {
-                Square square1 = inputSqaures[0];
-                Square square2 = inputSqaures[1];
-                SetFingerAnimtion(square1, square2);
+                Square square1 = inputSquares[0];
+                Square square2 = inputSquares[1];
+                SetFingerAnimation(square1, square2);
             }
 
             return true;
@@ -126,7 +126,7 @@ public class LevelGuideManager : MonoBehaviour
         return false;
     }
 
-    public void SetFingerAnimtion(Square square1, Square square2)
+    public void SetFingerAnimation(Square square1, Square square2)
     {
         if(square1 == null || square2 == null)
         {
@@ -165,7 +165,7 @@ public class LevelGuideManager : MonoBehaviour
 
     public void ResetGuide()
     {
-        if(guideDataList == null || !guideing)
+        if(guideDataList == null || !guiding)
         {
             return;
         }
@@ -178,7 +178,7 @@ public class LevelGuideManager : MonoBehaviour
 
             TTUIPage.ClosePage<GuidePage>();
             List<Square> squares = LevelManager.Instance.GetAllSquares();
-            List<Square> inputSqaures = GetSquares(guideData.inputPoints);
+            List<Square> inputSquares = GetSquares(guideData.inputPoints);
             List<Square> viewSquares = GetSquares(guideData.ViewPoints);
 
             if (fingerMove != null)
@@ -190,9 +190,9 @@ public class LevelGuideManager : MonoBehaviour
             fingerObj.SetActive(false);
             guideCameraObj.SetActive(false);
 
-            for(int i = 0; i < inputSqaures.Count; i++)
+            for(int i = 0; i < inputSquares.Count; i++)
             {
-                Square square = inputSqaures[i];
+                Square square = inputSquares[i];
                 if(square != null && square.MiddleItem != null)
                 {
                     square.MiddleItem.StopTips();
@@ -207,7 +207,7 @@ public class LevelGuideManager : MonoBehaviour
                 LevelManager.Instance.UpdateSpriteMask();
             }
 
-            guideing = false;
+            guiding = false;
         }
     }
 

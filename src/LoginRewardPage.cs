@@ -18,7 +18,7 @@ public class LoginRewardPage : GamePage
     private Transform VideoFrame;
     private Transform videoRewardContent;
 
-    private LoginRewardManager m_LoginRewradManager;
+    private LoginRewardManager m_LoginRewardManager;
 
     /// <summary>
     /// This name must match the case in OnMessage and the message sent from OnVideoX2Click, or the
@@ -45,7 +45,7 @@ public class LoginRewardPage : GamePage
         button_claim = Frame.Find("Buttons/Button-claim").GetComponent<Button>();
         button_video_close = VideoFrame.Find("Button-close").GetComponent<Button>();
         button_video_x2 = Frame.Find("Buttons/Button-x2").GetComponent<Button>();
-        m_LoginRewradManager = go.GetComponent<LoginRewardManager>();
+        m_LoginRewardManager = go.GetComponent<LoginRewardManager>();
         button_ok.onClick.AddListener(OnOkClick);
         button_claim.onClick.AddListener(OnClaimClick);
         button_video_close.onClick.AddListener(OnVideoCloseClick);
@@ -58,7 +58,7 @@ public class LoginRewardPage : GamePage
         int days = InitScript.GetContinueLoginRewardDays();
         // Uses the same day count as IssueReward, so the highlighted day is the one that gets
         // paid.
-        m_LoginRewradManager.SetIndex(days);
+        m_LoginRewardManager.SetIndex(days);
         ShowFrame();
         // The page is reused, so buttons disabled by an earlier tap are enabled again on every
         // open.
@@ -117,7 +117,7 @@ public class LoginRewardPage : GamePage
     void IssueReward(bool doubleR, bool showView = true)
     {
         int days = InitScript.GetContinueLoginRewardDays();
-        m_LoginRewradManager.IssueRewards(days, doubleR, showView);
+        m_LoginRewardManager.IssueRewards(days, doubleR, showView);
     }
 
     void OnOkClick()
@@ -201,14 +201,14 @@ public class LoginRewardPage : GamePage
     LoginRewardItem GetCurrentItem()
     {
         int days = InitScript.GetContinueLoginRewardDays();
-        LoginRewardItem item = m_LoginRewradManager.getLoginRewardItem(days);
+        LoginRewardItem item = m_LoginRewardManager.getLoginRewardItem(days);
         return item;
     }
 
     LoginRewardInfo GetCurrentInfo()
     {
         int days = InitScript.GetContinueLoginRewardDays();
-        LoginRewardInfo info = m_LoginRewradManager.getLoginRewardInfo(days);
+        LoginRewardInfo info = m_LoginRewardManager.getLoginRewardInfo(days);
         return info;
     }
     #endregion

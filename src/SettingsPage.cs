@@ -38,7 +38,7 @@ public class SettingsPage : GamePage
         btn_fblogin = transform.Find("Frame/Buttons/Button-login").GetComponent<Button>();
         btn_fblogout = transform.Find("Frame/Buttons/Button-logout").GetComponent<Button>();
         btn_fblogin.onClick.AddListener(OnLoginClick);
-        btn_fblogout.onClick.AddListener(OnLoginoutClick);
+        btn_fblogout.onClick.AddListener(OnLogoutClick);
         close.onClick.AddListener(OnCloseClick);
         menu.onClick.AddListener(OnMenuClick);
         // Each sound or music setting has two buttons, one for each state, and only one of the
@@ -89,7 +89,7 @@ public class SettingsPage : GamePage
     }
     public void OnLoginClick()
     {
-        if (FBAgent.main.IsLoginIn() == false)
+        if (FBAgent.main.IsLoggedIn() == false)
         {
             FBAgent.main.Login();
             // The login button hides as soon as login starts, so it cannot be pressed twice while
@@ -99,7 +99,7 @@ public class SettingsPage : GamePage
         GlobalDelegate.OnButtonClick();
     }
 
-    public void OnLoginoutClick()
+    public void OnLogoutClick()
     {
         FBAgent.main.Logout();
         RefreshFBObject();
@@ -142,7 +142,7 @@ public class SettingsPage : GamePage
     }
     private void RefreshFBObject()
     {
-        var isLoginIn = FBAgent.main.IsLoginIn();
-        RefreshFBObject(isLoginIn);
+        var isLoggedIn = FBAgent.main.IsLoggedIn();
+        RefreshFBObject(isLoggedIn);
     }
 }

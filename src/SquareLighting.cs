@@ -5,12 +5,12 @@ public class SquareLighting : MonoBehaviour
 {
 
     Color originalColor;
-    SpriteRenderer spriteRender;
+    SpriteRenderer spriteRenderer;
     private void Start()
     {
-        spriteRender = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
 
-        originalColor = spriteRender.color;
+        originalColor = spriteRenderer.color;
 
         // Starts hidden; DoLighting re-enables it, so the color must be cached before this line
         // runs.
@@ -28,9 +28,9 @@ public class SquareLighting : MonoBehaviour
 
         // Fades to 0.8 alpha then back to 0 over 0.7 s in total, after which the callback hides
         // the object again.
-        seq.Append(spriteRender.DOFade(0.8f, 0.35f));
+        seq.Append(spriteRenderer.DOFade(0.8f, 0.35f));
 
-        seq.Append(spriteRender.DOFade(0, 0.35f));
+        seq.Append(spriteRenderer.DOFade(0, 0.35f));
 
         seq.AppendCallback(
              delegate ()

@@ -25,7 +25,7 @@ public class LevelInfo
 
 public class StartGameCommand : ControllerCommand
 {
-    List<int> ingoreGiftLevel = new List<int>() { 9, 14, 11 };
+    List<int> ignoreGiftLevels = new List<int>() { 9, 14, 11 };
     public StartGameCommand()
     {
     }

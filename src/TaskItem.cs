@@ -73,7 +73,7 @@ public class TaskItem : MonoBehaviour, LoopScrollView.UILoopItem
             case TaskType.DestroyItem:
                 // A direct cast, so userdata that is not a BaseItemData throws here, unlike the
                 // as-cast in OnUpdate.
-                CheckDestoryItem(data, (BaseItemData)data.userdata);
+                CheckDestroyItem(data, (BaseItemData)data.userdata);
                 break;
 
             case TaskType.PurchaseTime:
@@ -132,7 +132,7 @@ public class TaskItem : MonoBehaviour, LoopScrollView.UILoopItem
                     description.text = string.Format("Collect {0} {1} candies", data.condition,Item.COLOR[itemData.color]);
                 }
 
-                CheckDestoryItem(data, itemData);
+                CheckDestroyItem(data, itemData);
                
                 break;
             case TaskType.PurchaseTime:
@@ -183,7 +183,7 @@ public class TaskItem : MonoBehaviour, LoopScrollView.UILoopItem
         slider.value = ((float)cur) / data.condition;
     }
 
-    void CheckDestoryItem(TaskData data,BaseItemData itemData)
+    void CheckDestroyItem(TaskData data,BaseItemData itemData)
     {
         if (data == null || itemData == null) return;
         int cur = InitScript.GetItemDestroyCount(ItemDestroyData.GetKey(itemData.id,itemData.color));

@@ -94,10 +94,10 @@ namespace FruitGarden
 
             // Runs even with no entries, so a level with no configuration gets an even spread over
             // its allowed colours.
-            CreateDeafultData(baseProbability);
+            CreateDefaultData(baseProbability);
         }
 
-        private void CreateDeafultData(int remain)
+        private void CreateDefaultData(int remain)
         {
             if (genList == null)
             {

@@ -148,7 +148,7 @@ namespace FruitGarden
                 yield break;
             }
 
-            bool guided = LevelGuideManager.Instance.guideing;
+            bool guided = LevelGuideManager.Instance.guiding;
             if (guided)
             {
                 LevelGuideManager.Instance.ResetGuide();
@@ -418,7 +418,7 @@ namespace FruitGarden
             paused = true;
         }
 
-        public void ResatrtGame()
+        public void RestartGame()
         {
             paused = false;
         }
@@ -454,7 +454,7 @@ namespace FruitGarden
         /// </summary>
         public void EndGame()
         {
-            if (LevelGuideManager.Instance.guideing)
+            if (LevelGuideManager.Instance.guiding)
             {
                 LevelGuideManager.Instance.ResetGuide();
             }

@@ -18,7 +18,7 @@ namespace FruitGarden
         [SerializeField]
         int   m_DefaultIndex        = 1;
         [SerializeField]
-        float m_DrapMinDistance     = 0.5f;
+        float m_DragMinDistance     = 0.5f;
 
         private float mTargetValue;
         private bool  mNeedMove;
@@ -45,9 +45,9 @@ namespace FruitGarden
         public void OnPointerUp() {
             upPosition = Input.mousePosition;
             Vector3 interval = upPosition - downPosition;
-            // A swipe must be mostly horizontal and at least m_DrapMinDistance pixels long. A
+            // A swipe must be mostly horizontal and at least m_DragMinDistance pixels long. A
             // leftward swipe goes to the next page, a rightward one to the previous page.
-            if (Mathf.Abs(interval.x) >= Mathf.Abs(interval.y) && Mathf.Abs(interval.x) >= m_DrapMinDistance) {
+            if (Mathf.Abs(interval.x) >= Mathf.Abs(interval.y) && Mathf.Abs(interval.x) >= m_DragMinDistance) {
                 if (upPosition.x < downPosition.x && currentIndex < mButtonCount - 1) {
                     ScrollToIndex(currentIndex + 1);
                     return;

@@ -283,7 +283,7 @@ public class PhoneTests
         fb.AppRequestWithAppUsers();
         fb.GetUserFriends();
         fb.ShareScreenshot();
-        fb.GetPulishAction();
+        fb.GetPublishAction();
         Assert.Contains("publish_actions", Facebook.Unity.AccessToken.CurrentAccessToken.Permissions);
         foreach (string answer in new[] { "app_non_users", "example-game-page", "app_users", "/me/friends", "/me/photos", "Login Succeed." })
             Assert.Contains(Logs, l => l.StartsWith("[FBLog]") && l.Contains(answer));

@@ -307,7 +307,7 @@ public class PlayTests
         data.guideDataList[0].inputPoints.Add(new Point(6, 0));
         GameFixture.Play(data, 1);
         Swap(LM.GetSquare(3, 2), LM.GetSquare(3, 3));
-        Assert.False(LevelGuideManager.Instance.guideing);
+        Assert.False(LevelGuideManager.Instance.guiding);
         Assert.All(LM.GetAllSquares(), sq => Assert.True(sq.Interactable));
     }
 

@@ -223,7 +223,7 @@ namespace PribeZa.UI
 
 
             base.Hide();
-            FruitGarden.LevelManager.Instance.ResatrtGame();
+            FruitGarden.LevelManager.Instance.RestartGame();
         }
 
         public override void Refresh()
@@ -256,7 +256,7 @@ namespace PribeZa.UI
 
         }
         /// <summary>
-        /// This button resumes play: Hide calls ResatrtGame on the level, and the back key reuses
+        /// This button resumes play: Hide calls RestartGame on the level, and the back key reuses
         /// this handler.
         /// </summary>
         void OnRestartClick()
@@ -271,7 +271,7 @@ namespace PribeZa.UI
             GlobalDelegate.OnButtonClick();
             GlobalDelegate.OnPageHide(this);
             Debug.Log("Method [OnRetryClick");
-            // Retry runs before Hide, so the new attempt is set up before ResatrtGame unpauses.
+            // Retry runs before Hide, so the new attempt is set up before RestartGame unpauses.
             FruitGarden.LevelManager.Instance.Retry();
 
             Hide();

@@ -74,7 +74,7 @@ namespace PribeZa.UI
 
         Animation[] star_anims;
         GameObject[] starShowObjs;
-        GameObject[] startObjs;
+        GameObject[] starObjs;
 
         SkeletonGraphic giftAnimation;
         SkeletonGraphic giftAnimation_adv;
@@ -141,19 +141,19 @@ namespace PribeZa.UI
 
             button_next.onClick.AddListener(OnNextClick);
             button_retry.onClick.AddListener(OnRetryClick);
-            button_close.onClick.AddListener(OnColseClick);
+            button_close.onClick.AddListener(OnCloseClick);
             button_videox2.onClick.AddListener(OnVideox2Click);
 
             button_next_adv.onClick.AddListener(OnNextClick);
             button_retry_adv.onClick.AddListener(OnRetryClick);
-            button_close_adv.onClick.AddListener(OnColseClick);
+            button_close_adv.onClick.AddListener(OnCloseClick);
             button_videox2_adv.onClick.AddListener(OnVideox2Click);
 
             giftAnimation = frame.Find("coinReward/gift").GetComponent<SkeletonGraphic>();
             giftAnimation_adv = frame_adv.Find("coinReward/gift").GetComponent<SkeletonGraphic>();
 
             star_anims = new Animation[3];
-            startObjs = new GameObject[3];
+            starObjs = new GameObject[3];
             starShowObjs = new GameObject[3];
         }
 
@@ -172,7 +172,7 @@ namespace PribeZa.UI
                     // skip the base 5, so the total is 10 and never 15.
                     int count2 = rewardCount * 2;
                     InitScript.AddCoinsCount(count2);
-                    InitScript.SetHasGetGameWinRewrd(level);
+                    InitScript.SetHasGetGameWinReward(level);
                     AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
                     break;
             }
@@ -531,7 +531,7 @@ namespace PribeZa.UI
 
         }
 
-        private void OnColseClick()
+        private void OnCloseClick()
         {
             if (handling)
             {
@@ -561,7 +561,7 @@ namespace PribeZa.UI
             {
                 int count = rewardCount;
                 InitScript.AddCoinsCount(count);
-                InitScript.SetHasGetGameWinRewrd(level);
+                InitScript.SetHasGetGameWinReward(level);
                 AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
             }
             AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(SDKActionName.HideSquareAd, null));

@@ -24,7 +24,7 @@ namespace PribeZa.UI
 
         StarRewardData starRewardData;
         Button btn_close;
-        Button btn_cliam;
+        Button btn_claim;
         Button btn_ok;
 
         GameObject activeObj;
@@ -55,10 +55,10 @@ namespace PribeZa.UI
             star_text = unactiveObj.transform.Find("star/Text").GetComponent<Text>();
             coins_text = activeObj.transform.Find("coins/Text").GetComponent<Text>();
 
-            btn_cliam = activeObj.transform.Find("Button-claim").GetComponent<Button>();
+            btn_claim = activeObj.transform.Find("Button-claim").GetComponent<Button>();
             btn_ok = unactiveObj.transform.Find("button-ok").GetComponent<Button>();
             btn_ok.onClick.AddListener(Hide);
-            btn_cliam.onClick.AddListener(OnCliamClick);
+            btn_claim.onClick.AddListener(OnClaimClick);
         }
 
         public override void OnMessage(IMessage message)
@@ -83,7 +83,7 @@ namespace PribeZa.UI
         {
             btn_close.gameObject.SetActive(true);
         }
-        void OnCliamClick()
+        void OnClaimClick()
         {
             //先判断这个奖品是否已经领取了
             bool rewardHasGet = InitScript.GetStarRewardHasGet(starRewardData.chapter, starRewardData.giftIndex);
@@ -162,7 +162,7 @@ namespace PribeZa.UI
                         new RewardItem(RewardType.Colorful, 1)
                      };
             }
-            // An index outside 0 to 2 gives an empty list, so OnCliamClick grants nothing but
+            // An index outside 0 to 2 gives an empty list, so OnClaimClick grants nothing but
             // still hides the page.
             return new List<RewardItem> { };
         }
