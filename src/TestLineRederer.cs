@@ -47,7 +47,7 @@ public class TestLineRederer : MonoBehaviour
         int time = 0;
         // This adds 31 points, one per frame, for t from 0 to 1.
         while (time <= 30) {
-            Vector3 current = bezier.GetPointAtTime((float)time / 30f);
+            Vector3 current = bezier.GetPointAtTime(time / 30f);
             lineRenderer.positionCount = lineRenderer.positionCount + 1;
             lineRenderer.SetPosition(lineRenderer.positionCount - 1, current);
             time++;

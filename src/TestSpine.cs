@@ -20,9 +20,9 @@ public class TestSpine : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // KeyCode 48 is Alpha0, so keys 0 to 4 pick skins f0 to f4.
+        // Keys 0 to 4 pick skins f0 to f4.
         for (int i = 0; i < 5; i++) {
-            if (Input.GetKeyDown((KeyCode)(48 + i))) {
+            if (Input.GetKeyDown(KeyCode.Alpha0 + i)) {
                 sa.skeleton.SetSkin("f" + i);
             }
         }

@@ -135,11 +135,11 @@ namespace FruitGarden
         /// <summary>
         /// hp comes from maxLife, not life. row, col and direction stay 0.
         /// </summary>
-        public OutItemData(ItemData itemdata)
+        public OutItemData(ItemData itemData)
         {
-            this.id = itemdata.id;
-            this.hp = itemdata.maxLife;
-            this.color = itemdata.color;
+            this.id = itemData.id;
+            this.hp = itemData.maxLife;
+            this.color = itemData.color;
         }
 
         /// <summary>
@@ -317,9 +317,7 @@ namespace FruitGarden
 
             for (int i=0; i<data.targetList.Count; i++)
             {
-                CollectData collect = data.targetList[i];
-
-                targetCount.Add(collect.count);
+                targetCount.Add(data.targetList[i].count);
             }
         }
 

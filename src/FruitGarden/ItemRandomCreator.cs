@@ -15,7 +15,7 @@ namespace FruitGarden
 
         private int colorLimit;
 
-        private List<int> colorFlag;
+        private List<int> configuredColors;
 
         private List<BaseItemData> probabilityMap;
 
@@ -34,7 +34,7 @@ namespace FruitGarden
         {
             this.genList = genList;
             this.colorLimit = colorLimit;
-            this.colorFlag = new List<int>();
+            this.configuredColors = new List<int>();
             this.probabilityMap = new List<BaseItemData>();
             InitGenData();
         }
@@ -47,7 +47,7 @@ namespace FruitGarden
         {
             int baseProbability = 100;
 
-            colorFlag.Clear();
+            configuredColors.Clear();
 
             probabilityMap.Clear();
 
@@ -59,14 +59,14 @@ namespace FruitGarden
 
                     var itemData = new BaseItemData(genData.itemData);
 
-                    if (genData.itemData.id == (int)ItemType.Base)
+                    if (genData.itemData.id == ItemType.Base)
                     {
                         // Base pieces whose colour is at or above the level's colour limit are
                         // dropped entirely and consume no budget.
                         if (genData.itemData.color >= colorLimit) continue;
-                        if (!colorFlag.Contains(genData.itemData.color))
+                        if (!configuredColors.Contains(genData.itemData.color))
                         {
-                            colorFlag.Add(genData.itemData.color);
+                            configuredColors.Add(genData.itemData.color);
                         }
                     }
 
@@ -104,18 +104,18 @@ namespace FruitGarden
                 genList = new List<GenData>();
             }
 
-            int num = 0;
+            int perColor = 0;
 
             // The leftover is shared only among unconfigured colours, e.g. 40 left over with limit
             // 5 and 2 colours configured gives 13 each.
-            int limitRemain = colorLimit - colorFlag.Count;
-            if (limitRemain > 0)
+            int unconfiguredColors = colorLimit - configuredColors.Count;
+            if (unconfiguredColors > 0)
             {
-                num = Mathf.FloorToInt(((float)remain) / ((float)limitRemain));
+                perColor = Mathf.FloorToInt(((float)remain) / ((float)unconfiguredColors));
             } else
             {
                 // A colorLimit of zero makes this division and the modulo below fail.
-                num = Mathf.FloorToInt(((float)remain) / ((float)colorLimit));
+                perColor = Mathf.FloorToInt(((float)remain) / ((float)colorLimit));
             }
 
             // Any remainder adds one more slot for every allowed colour, including configured
@@ -124,11 +124,11 @@ namespace FruitGarden
 
             for (int i = 0; i < colorLimit; i++)
             {
-                if (colorFlag.Contains(i))
+                if (configuredColors.Contains(i))
                 {
                     continue;
                 }
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < perColor; j++)
                 {
                     probabilityMap.Add(itemDatas[i]);
                 }

@@ -44,10 +44,10 @@ namespace FruitGarden
 
         public void OnPointerUp() {
             upPosition = Input.mousePosition;
-            Vector3 interval = upPosition - downPosition;
+            Vector3 delta = upPosition - downPosition;
             // A swipe must be mostly horizontal and at least m_DragMinDistance pixels long. A
             // leftward swipe goes to the next page, a rightward one to the previous page.
-            if (Mathf.Abs(interval.x) >= Mathf.Abs(interval.y) && Mathf.Abs(interval.x) >= m_DragMinDistance) {
+            if (Mathf.Abs(delta.x) >= Mathf.Abs(delta.y) && Mathf.Abs(delta.x) >= m_DragMinDistance) {
                 if (upPosition.x < downPosition.x && currentIndex < mButtonCount - 1) {
                     ScrollToIndex(currentIndex + 1);
                     return;
@@ -124,13 +124,11 @@ namespace FruitGarden
         }
 
         public float GetTargetValue(int index) {
-            float ret = 0;
             mButtonCount = m_ScrollRect.content.childCount;
             // The pages are spread evenly over 0..1, e.g. 3 children give 0, 0.5 and 1. Indexes
             // past the end are clamped.
             float interval = 1.0f / (mButtonCount - 1);
-            ret = Mathf.Clamp01(index * interval);
-            return ret;
+            return Mathf.Clamp01(index * interval);
         }
 
     }
