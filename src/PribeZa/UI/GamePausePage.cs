@@ -135,8 +135,7 @@ namespace PribeZa.UI
 
         public override void OnMessage(IMessage message)
         {
-            var name = message.Name;
-            switch (name)
+            switch (message.Name)
             {
 
                 // This only swaps which frame is visible; the current_* buttons keep pointing at

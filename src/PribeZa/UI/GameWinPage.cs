@@ -159,8 +159,7 @@ namespace PribeZa.UI
 
         public override void OnMessage(global::PureMVC.Interfaces.IMessage message)
         {
-            string _type = message.Name;
-            switch (_type)
+            switch (message.Name)
             {
                 case "ON_WATCH_GAMEWIN_VIDEO":
                     hasWatchVideo = true;
@@ -170,8 +169,7 @@ namespace PribeZa.UI
                     current_videox2.gameObject.SetActive(false);
                     // Pays 10 coins and then marks the level as rewarded. That mark makes Hide
                     // skip the base 5, so the total is 10 and never 15.
-                    int count2 = rewardCount * 2;
-                    InitScript.AddCoinsCount(count2);
+                    InitScript.AddCoinsCount(rewardCount * 2);
                     InitScript.SetHasGetGameWinReward(level);
                     AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
                     break;
@@ -559,8 +557,7 @@ namespace PribeZa.UI
         {
             if (!InitScript.GetHasGetGameWinReward(level))
             {
-                int count = rewardCount;
-                InitScript.AddCoinsCount(count);
+                InitScript.AddCoinsCount(rewardCount);
                 InitScript.SetHasGetGameWinReward(level);
                 AppFacade.Instance.SendMessageCommand("COINS_CHANGE", null);
             }
@@ -606,7 +603,7 @@ namespace PribeZa.UI
             else if (entry.TrackIndex == 1)
             {
                 current_giftAnimation.AnimationState.SetAnimation(2, "open_idle", true);
-                currentCoinIcon.gameObject.SetActive(true);
+                currentCoinIcon.SetActive(true);
                 currentCoinIcon.transform.Find("Text").GetComponent<Text>().text = string.Format("x{0}", rewardCount.ToString());
             }
         }

@@ -88,8 +88,7 @@ namespace PribeZa.UI
 
         public override void OnMessage(global::PureMVC.Interfaces.IMessage message)
         {
-            string _type = message.Name;
-            switch (_type)
+            switch (message.Name)
             {
                 case "PROP_BUY":
                     PropType propType = (PropType)message.Body;

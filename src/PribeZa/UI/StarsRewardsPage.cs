@@ -171,7 +171,7 @@ namespace PribeZa.UI
             //计算该章节的星数
             int starCount =   InitScript.GetStarCountByChapter(starRewardData.chapter,40);
             //没有达到30颗星，那么不能领取
-            if (starCount < 30)
+            if (starCount < giftStarsCount1)
             {
                 activeObj.SetActive(false);
                 unactiveObj.SetActive(true);
