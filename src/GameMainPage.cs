@@ -130,11 +130,11 @@ public class GameMainPage : GamePage
         FBAgent.main.onLogout.AddListener(RefreshFBObject);
 
         //引导第一次进入选关界面
-        int LaunchTime = InitScript.GetLaunchTime();
+        int launchTime = InitScript.GetLaunchTime();
         int currentLevel = InitScript.GetCurrentLevel();
         // The guide to the level picker appears only once, below level 40 and not on the first
         // launch. Showing it replaces the daily login check for this activation.
-        if (currentLevel < 40 && LaunchTime > 1 && !InitScript.GetUIGuideMask("BigLevelToSmallLevel"))
+        if (currentLevel < 40 && launchTime > 1 && !InitScript.GetUIGuideMask("BigLevelToSmallLevel"))
         {
             UIGuideManager.UIGuideInfo uiGuideInfo = new UIGuideManager.UIGuideInfo();
 
@@ -155,9 +155,9 @@ public class GameMainPage : GamePage
             {
                 InitScript.SetContinueLoginRewardLaunch(DateTime.Now, true);
 
-                bool isTrue = InitScript.IsLaunchGameSomeday(DateTime.Now.AddDays(-1));
+                bool launchedYesterday = InitScript.IsLaunchGameSomeday(DateTime.Now.AddDays(-1));
 
-                if (isTrue)
+                if (launchedYesterday)
                 {
                     InitScript.AddContinueLoginRewardDays();
                     InitScript.AddContinuousLoginDays();
@@ -227,8 +227,8 @@ public class GameMainPage : GamePage
 
     void InitHomePage()
     {
-        Transform HomePage = transform.Find("MiddlePanel/Pages/Home");
-        bigLevels = HomePage.Find("Scroll View/Viewport/Content").GetComponentsInChildren<BigLevel>();
+        Transform homePage = transform.Find("MiddlePanel/Pages/Home");
+        bigLevels = homePage.Find("Scroll View/Viewport/Content").GetComponentsInChildren<BigLevel>();
         RefreshBigLevels();
     }
 
@@ -259,10 +259,10 @@ public class GameMainPage : GamePage
         {
             // Stored and compared as DateTime ticks in local time, so a clock change on the device
             // moves the cooldown.
-            long nextCanWatchTimer = InitScript.GetNextCanWatchFreeCoinsTimes();
-            long nowTimer = DateTime.Now.Ticks;
+            long nextCanWatchTicks = InitScript.GetNextCanWatchFreeCoinsTimes();
+            long nowTicks = DateTime.Now.Ticks;
 
-            if (nowTimer >= nextCanWatchTimer)
+            if (nowTicks >= nextCanWatchTicks)
             {
                 btn_watchVideo.gameObject.SetActive(true);
                 btn_watchVideo.interactable = true;
@@ -273,7 +273,7 @@ public class GameMainPage : GamePage
                 btn_watchVideoTime.gameObject.SetActive(true);
                 btn_watchVideo.gameObject.SetActive(false);
 
-                TimeSpan timeSpan = new TimeSpan(nextCanWatchTimer - nowTimer);
+                TimeSpan timeSpan = new TimeSpan(nextCanWatchTicks - nowTicks);
                 // Stops any earlier countdown so that two coroutines never write to the same
                 // label.
                 tex_watchVideoTime.StopAllCoroutines();
@@ -340,8 +340,8 @@ public class GameMainPage : GamePage
                 (AppFacade.Instance.GetManager<TapperEventManager>("TapperEventManager")).TapperVideoTimes();
 
                 // Sets a 15-minute cooldown before the next free-coin video.
-                DateTime nextCanWatchTimer = DateTime.Now.AddMinutes(15);
-                InitScript.SetNextCanWatchFreeCoinsTimes(nextCanWatchTimer);
+                DateTime nextCanWatchTime = DateTime.Now.AddMinutes(15);
+                InitScript.SetNextCanWatchFreeCoinsTimes(nextCanWatchTime);
 
                 RefreshVideo();
             }
@@ -400,27 +400,27 @@ public class GameMainPage : GamePage
         {
             string jsonString = "[{\"rank\":1,\"score\":\"196\",\"imageUrl\":\"content:// com.google.android.gms.games.background/ images/ 6d5c071d/ 402\",\"userName\":\"SampleGamer0001\", \"playerId\":\"g1\"},{\"rank\":2,\"score\":\"195\",\"imageUrl\":\"content:// com.google.android.gms.games.background/ images/ 6d5c071d/ 402\",\"userName\":\"SampleGamer0001\", \"playerId\":\"g2\"},{\"rank\":3,\"score\":\"194\",\"imageUrl\":\"content:// com.google.android.gms.games.background/ images/ 6d5c071d/ 402\",\"userName\":\"SampleGamer0001\", \"playerId\":\"g3\"},{\"rank\":4,\"score\":\"193\",\"imageUrl\":\"content:// com.google.android.gms.games.background/ images/ 6d5c071d/ 402\",\"userName\":\"SampleGamer0001\", \"playerId\":\"g4\"},{\"rank\":5,\"score\":\"190\",\"imageUrl\":\"content:// com.google.android.gms.games.background/ images/ 6d5c071d/ 402\",\"userName\":\"SampleGamer0001\", \"playerId\":\"g5\"}]";
             AppFacade.Instance.SendMessageCommand("LOAD_LEADERBOARD_HIGH_LEVELS", jsonString);
-            string jsonString2 = "{\"rank\":50,\"score\":\"200\",\"imageUrl\":\"content:// com.google.android.gms.games.background/ images/ 6d5c071d/ 402\",\"userName\":\"SampleGamer0001\", \"playerId\":\"g3\"}";
-            AppFacade.Instance.SendMessageCommand("LOAD_PLAYER_LEADERBOARD_HIGH_LEVELS", jsonString2);
+            string playerJson = "{\"rank\":50,\"score\":\"200\",\"imageUrl\":\"content:// com.google.android.gms.games.background/ images/ 6d5c071d/ 402\",\"userName\":\"SampleGamer0001\", \"playerId\":\"g3\"}";
+            AppFacade.Instance.SendMessageCommand("LOAD_PLAYER_LEADERBOARD_HIGH_LEVELS", playerJson);
         }
         btn_connect.gameObject.SetActive(false);
         rankLoading.gameObject.SetActive(true);
 
-        SDKData sdkdata = new SDKData();
-        sdkdata.ID = SDK.SDK_ID.START_LOADING_GPGS_LEADERBOARD;
+        SDKData loadingData = new SDKData();
+        loadingData.ID = SDK.SDK_ID.START_LOADING_GPGS_LEADERBOARD;
         // Reports the level before the current one as the score, meaning the highest level passed.
-        sdkdata.intValue = (InitScript.GetCurrentLevel() - 1);
-        AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(sdkdata.ID, sdkdata));
+        loadingData.intValue = (InitScript.GetCurrentLevel() - 1);
+        AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(loadingData.ID, loadingData));
 
-        SDKData sdkdata3 = new SDKData();
-        sdkdata3.ID = SDK.SDK_ID.READ_LEADERBOARD_PLAYER_CENTERED;
-        sdkdata3.stringValue = "high_level";
-        AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(sdkdata3.ID, sdkdata3));
+        SDKData centeredData = new SDKData();
+        centeredData.ID = SDK.SDK_ID.READ_LEADERBOARD_PLAYER_CENTERED;
+        centeredData.stringValue = "high_level";
+        AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(centeredData.ID, centeredData));
 
-        SDKData sdkdata2 = new SDKData();
-        sdkdata2.ID = SDK.SDK_ID.READ_LEADERBOARD_TOP_SCORES;
-        sdkdata2.stringValue = "high_level";
-        AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(sdkdata2.ID, sdkdata2));
+        SDKData topScoresData = new SDKData();
+        topScoresData.ID = SDK.SDK_ID.READ_LEADERBOARD_TOP_SCORES;
+        topScoresData.stringValue = "high_level";
+        AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(topScoresData.ID, topScoresData));
 
     }
 
@@ -456,8 +456,8 @@ public class GameMainPage : GamePage
         switch (message.Name)
         {
             case "LOAD_PLAYER_LEADERBOARD_HIGH_LEVELS":
-                string jsonString2 = message.Body as string;
-                if (jsonString2 == null)
+                string playerJson = message.Body as string;
+                if (playerJson == null)
                 {
                     Debug.LogWarning("jsonstring is null.");
                     return;
@@ -466,7 +466,7 @@ public class GameMainPage : GamePage
                 {
                     // A malformed player entry is logged and leaves the previous player data in
                     // place.
-                    playerRankData = Newtonsoft.Json.JsonConvert.DeserializeObject<RankItemData>(jsonString2);
+                    playerRankData = Newtonsoft.Json.JsonConvert.DeserializeObject<RankItemData>(playerJson);
                     RefreshRank();
                 }
                 catch (Exception e)
@@ -600,20 +600,20 @@ public class GameMainPage : GamePage
                 if (!btn_connect.gameObject.activeSelf)
                 {
 
-                    SDKData sdkdata = new SDKData();
-                    sdkdata.ID = SDK.SDK_ID.START_LOADING_GPGS_LEADERBOARD;
-                    sdkdata.intValue = InitScript.GetCurrentLevel() - 1;
-                    AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(sdkdata.ID, sdkdata));
+                    SDKData loadingData = new SDKData();
+                    loadingData.ID = SDK.SDK_ID.START_LOADING_GPGS_LEADERBOARD;
+                    loadingData.intValue = InitScript.GetCurrentLevel() - 1;
+                    AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(loadingData.ID, loadingData));
 
-                    SDKData sdkdata2 = new SDKData();
-                    sdkdata2.ID = SDK.SDK_ID.READ_LEADERBOARD_PLAYER_CENTERED;
-                    sdkdata2.stringValue = "high_level";
-                    AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(sdkdata2.ID, sdkdata2));
+                    SDKData centeredData = new SDKData();
+                    centeredData.ID = SDK.SDK_ID.READ_LEADERBOARD_PLAYER_CENTERED;
+                    centeredData.stringValue = "high_level";
+                    AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(centeredData.ID, centeredData));
 
-                    SDKData sdkdata3 = new SDKData();
-                    sdkdata3.ID = SDK.SDK_ID.READ_LEADERBOARD_TOP_SCORES;
-                    sdkdata3.stringValue = "high_level";
-                    AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(sdkdata3.ID, sdkdata3));
+                    SDKData topScoresData = new SDKData();
+                    topScoresData.ID = SDK.SDK_ID.READ_LEADERBOARD_TOP_SCORES;
+                    topScoresData.stringValue = "high_level";
+                    AppFacade.Instance.GetManager<SDKManager>("SDKManager").CallSDK(new MsgInfo(topScoresData.ID, topScoresData));
 
                 }
             }

@@ -15,15 +15,15 @@ public class GamePage : TTUIPage
     /// </summary>
     protected void onHide(RectTransform frame, Action callback)
     {
-        var canGroup = frame.GetComponent<CanvasGroup>();
+        var canvasGroup = frame.GetComponent<CanvasGroup>();
 
-        if (canGroup != null)
-            canGroup.DOFade(0, HIDE_TIME).OnComplete(() =>
+        if (canvasGroup != null)
+            canvasGroup.DOFade(0, HIDE_TIME).OnComplete(() =>
             {
                 if (callback != null)
                     callback();
 
-                canGroup.alpha = 1;
+                canvasGroup.alpha = 1;
             });
         else if (callback != null)
             callback();

@@ -301,8 +301,7 @@ public static class InitScript
         string dayStr = date.ToShortDateString();
         string key = string.Format("[{0}][{1}]", LAUNCH_GAME_SOMEDAY, dayStr);
 
-        int time = PlayerPrefs.GetInt(key, 0);
-        return time != 0;
+        return PlayerPrefs.GetInt(key, 0) != 0;
 
 
     }
@@ -373,30 +372,30 @@ public static class InitScript
     /// </summary>
     public static int GetFreeCoinsVideoTimesSomeday(DateTime date)
     {
-        string freeCoinsStoreKey = date.ToShortDateString();
-        Debug.Log(freeCoinsStoreKey);
-        return PlayerPrefs.GetInt(FREE_COINS_VIDEO_TIMES_TODAY + freeCoinsStoreKey, 0);
+        string dayStr = date.ToShortDateString();
+        Debug.Log(dayStr);
+        return PlayerPrefs.GetInt(FREE_COINS_VIDEO_TIMES_TODAY + dayStr, 0);
     }
 
 
     public static void AddFreeCoinsVideoTimesSomeday(DateTime date, int times = 1)
     {
-        string freeCoinsStoreKey = date.ToShortDateString();
-        Debug.Log(freeCoinsStoreKey);
+        string dayStr = date.ToShortDateString();
+        Debug.Log(dayStr);
         int time = GetFreeCoinsVideoTimesSomeday(date);
-        PlayerPrefs.SetInt(FREE_COINS_VIDEO_TIMES_TODAY + freeCoinsStoreKey, time + times);
+        PlayerPrefs.SetInt(FREE_COINS_VIDEO_TIMES_TODAY + dayStr, time + times);
     }
     #endregion
 
     #region PlayHead
-    public static int GetPlayerHeadImageIndex(string PlayerId)
+    public static int GetPlayerHeadImageIndex(string playerId)
     {
         // -1 means no head image has been picked for this player.
-        return PlayerPrefs.GetInt(PLAYER_HEAD_IMAGE_INDEX + PlayerId, -1);
+        return PlayerPrefs.GetInt(PLAYER_HEAD_IMAGE_INDEX + playerId, -1);
     }
-    public static void SetPlayerHeadImageIndex(string PlayerId, int index)
+    public static void SetPlayerHeadImageIndex(string playerId, int index)
     {
-        PlayerPrefs.SetInt(PLAYER_HEAD_IMAGE_INDEX + PlayerId, index);
+        PlayerPrefs.SetInt(PLAYER_HEAD_IMAGE_INDEX + playerId, index);
     }
     #endregion
 
@@ -496,10 +495,10 @@ public static class InitScript
         // The SDK call runs before CurrentLevel changes, so it reports the level being left.
         if (CurrentLevel <= data.level)
         {
-            SDKData ldata = new SDKData();
-            ldata.ID = 23;
-            ldata.intValue = CurrentLevel;
-            SDKMgr.CallSDK(new MsgInfo(ldata.ID, ldata));
+            SDKData sdkData = new SDKData();
+            sdkData.ID = 23;
+            sdkData.intValue = CurrentLevel;
+            SDKMgr.CallSDK(new MsgInfo(sdkData.ID, sdkData));
             CurrentLevel = data.level + 1;
             PlayerPrefs.SetInt(CURRENT_LEVEL, CurrentLevel);
             // Finishing the last level sets CurrentLevel to MaxLevel + 1, and this writes keys for
@@ -508,9 +507,9 @@ public static class InitScript
             PlayerPrefs.SetInt(SCORE + CurrentLevel, 0);
         }
 
-        int lastplayStar = PlayerPrefs.GetInt(STAR_COUNT + data.level, 0);
-        int lastplayScore = PlayerPrefs.GetInt(SCORE + data.level, 0);
-        if (data.starCount > lastplayStar)
+        int bestStar = PlayerPrefs.GetInt(STAR_COUNT + data.level, 0);
+        int bestScore = PlayerPrefs.GetInt(SCORE + data.level, 0);
+        if (data.starCount > bestStar)
         {
             PlayerPrefs.SetInt(STAR_COUNT + data.level, data.starCount);
             // The message goes out only when the star best improves. A replay with fewer or equal
@@ -518,7 +517,7 @@ public static class InitScript
             AppFacade.Instance.SendMessageCommand("REWARDS_STARS_CHAGED", null);
         }
 
-        if (data.score > lastplayScore)
+        if (data.score > bestScore)
         {
             PlayerPrefs.SetInt(SCORE + data.level, data.score);
         }
@@ -730,8 +729,7 @@ public static class InitScript
     {
         if (ticksLong < 0)
             ticksLong = 0;
-        string str = ticksLong.ToString();
-        PlayerPrefs.SetString(NEXT_NEWCOMER_PACKAGE_SHOW_TICKS, str);
+        PlayerPrefs.SetString(NEXT_NEWCOMER_PACKAGE_SHOW_TICKS, ticksLong.ToString());
     }
 
     public static void SetStarRewardHasGet(int chapter, int giftIndex, bool flag)

@@ -45,11 +45,10 @@ public class StartGameCommand : ControllerCommand
         else
         {
             InitScript.SetFirstPlay();
-            var data_level = index;
             FruitGarden.LevelData data;
             // Resources.Load returns null for a missing asset, and then asset.text throws
             // NullReferenceException.
-            TextAsset asset = Resources.Load<TextAsset>("Levels/" + data_level);
+            TextAsset asset = Resources.Load<TextAsset>("Levels/" + index);
             data = JsonConvert.DeserializeObject<LevelData>(asset.text);
             LevelManager.Instance.StartGame(data);
         }
