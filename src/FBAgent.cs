@@ -149,20 +149,20 @@ public class FBAgent : MonoBehaviour
 
     public void AppRequestWithAppUsers()
     {
-        var title = "快来和我一起玩呀";
+        var message = "快来和我一起玩呀";
         // Limits recipients to people already using the app.
         var filters = new List<object>() { "app_users" };
         // Argument order is message, to, filters, excludeIds, maxRecipients, data, title,
         // callback. The first string is the request message and the seventh is the title.
-        FB.AppRequest(title, null, filters, null, null, "i am data~~~", "来玩呀~", AppRequestCallback);
+        FB.AppRequest(message, null, filters, null, null, "i am data~~~", "来玩呀~", AppRequestCallback);
     }
 
     public void AppRequestWithAppNonUsers()
     {
-        var title = "快来和我一起玩呀";
+        var message = "快来和我一起玩呀";
         // Limits recipients to people not yet using the app.
         var filters = new List<object>() { "app_non_users" };
-        FB.AppRequest(title, null, filters, null, null, "i am data~~~", "来玩呀~", AppRequestCallback);
+        FB.AppRequest(message, null, filters, null, null, "i am data~~~", "来玩呀~", AppRequestCallback);
     }
 
     void AppRequestCallback(IAppRequestResult result)

@@ -93,16 +93,16 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, System.IComparabl
         // The setter reads pageNum and m_Level, so both must be set before bigLevel is assigned.
         set
         {
-            int index = m_Level + pageNum * LEVEL_NUM + value * 48;
-            numberText.text = index.ToString();
+            int realLevel = m_Level + pageNum * LEVEL_NUM + value * 48;
+            numberText.text = realLevel.ToString();
             m_bigLevel = value;
             // In debug mode this setter only updates the number and leaves lock and star visuals
             // unchanged.
             if (!LuaFramework.AppConst.LevelDebugMode)
             {
-                if (index > InitScript.GetCurrentLevel())
+                if (realLevel > InitScript.GetCurrentLevel())
                 {
-                    if (BossLevelList.Contains(index))
+                    if (BossLevelList.Contains(realLevel))
                     {
                         bossObj.SetActive(true);
                         lockObj.SetActive(false);
@@ -124,7 +124,7 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, System.IComparabl
                     starObjs[0].transform.parent.parent.gameObject.SetActive(true);
                 }
                 // One star object is turned on for each star earned, up to three.
-                int starCount = InitScript.GetStarCount(index);
+                int starCount = InitScript.GetStarCount(realLevel);
                 bool active = starCount > 0 ? true : false;
                 starObjs[0].SetActive(active);
                 active = starCount > 1 ? true : false;
@@ -168,8 +168,8 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, System.IComparabl
             return;
         }
         GlobalDelegate.OnButtonClick();
-        int level = m_Level + pageNum * LEVEL_NUM + bigLevel * 48;
-        AppFacade.Instance.SendMessageCommand("StartGame", level);
+        int realLevel = m_Level + pageNum * LEVEL_NUM + bigLevel * 48;
+        AppFacade.Instance.SendMessageCommand("StartGame", realLevel);
     }
 
     public void Refresh()

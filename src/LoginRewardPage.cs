@@ -114,10 +114,10 @@ public class LoginRewardPage : GamePage
 
 
     //发放奖励
-    void IssueReward(bool doubleR, bool showView = true)
+    void IssueReward(bool doubleReward, bool showView = true)
     {
         int days = InitScript.GetContinueLoginRewardDays();
-        m_LoginRewardManager.IssueRewards(days, doubleR, showView);
+        m_LoginRewardManager.IssueRewards(days, doubleReward, showView);
     }
 
     void OnOkClick()
@@ -201,15 +201,13 @@ public class LoginRewardPage : GamePage
     LoginRewardItem GetCurrentItem()
     {
         int days = InitScript.GetContinueLoginRewardDays();
-        LoginRewardItem item = m_LoginRewardManager.getLoginRewardItem(days);
-        return item;
+        return m_LoginRewardManager.getLoginRewardItem(days);
     }
 
     LoginRewardInfo GetCurrentInfo()
     {
         int days = InitScript.GetContinueLoginRewardDays();
-        LoginRewardInfo info = m_LoginRewardManager.getLoginRewardInfo(days);
-        return info;
+        return m_LoginRewardManager.getLoginRewardInfo(days);
     }
     #endregion
 }

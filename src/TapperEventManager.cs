@@ -144,10 +144,10 @@ public class TapperEventManager : Manager
     /// Looks up a name in eventlist and sends its token only when the mark type allows it; unknown
     /// names only log a warning.
     /// </summary>
-    public void SendEvent(string eventID)
+    public void SendEvent(string eventName)
     {
         TapperEventDataBase markdata = null;
-        if (eventlist.TryGetValue(eventID, out markdata))
+        if (eventlist.TryGetValue(eventName, out markdata))
         {
             // The mark is written before tracking, so a failed native call still counts the event
             // as sent.
@@ -160,7 +160,7 @@ public class TapperEventManager : Manager
         }
         else
         {
-            Debug.LogWarning(string.Format("event id {0} not found.", eventID));
+            Debug.LogWarning(string.Format("event id {0} not found.", eventName));
         }
 
     }
@@ -388,9 +388,7 @@ public class TapperEventManager : Manager
 
     public void PurchaseGoldTapper(string skuid)
     {
-        // This count is not used; the events below depend only on the SKU, and unknown SKUs send
-        // nothing.
-        int count = InitScript.GetPurchaseItemTimes(skuid);
+        // The events below depend only on the SKU, and unknown SKUs send nothing.
         switch (skuid)
         {
             case "g7_cpar1801039.coins.0099":
