@@ -168,8 +168,7 @@ public class Level : MonoBehaviour, LoopScrollView.UILoopItem, System.IComparabl
             return;
         }
         GlobalDelegate.OnButtonClick();
-        int realLevel = m_Level + pageNum * LEVEL_NUM + bigLevel * 48;
-        AppFacade.Instance.SendMessageCommand("StartGame", realLevel);
+        AppFacade.Instance.SendMessageCommand("StartGame", RealLevel);
     }
 
     public void Refresh()
