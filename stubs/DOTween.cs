@@ -250,7 +250,7 @@ namespace DG.Tweening
             {
                 if (ReferenceEquals(tween.target, target))
                 {
-                    tween.killed = true;
+                    tween.Kill();
                 }
             }
         }
